@@ -1,0 +1,38 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>One start of the game through the host, with its output.</summary>
+public sealed class Play
+{
+    readonly StringWriter output = new StringWriter();
+
+    public Play(params string[] args) { Host.Start(args, output); }
+
+    /// <summary>A start with these PlayerPrefs lines (key=value) in a new file.</summary>
+    public static Play WithPrefs(params string[] prefs)
+    {
+        string file = Path.GetTempFileName();
+        File.WriteAllLines(file, prefs);
+        return new Play("--prefs", file);
+    }
+
+    /// <summary>Runs the command lines and gives what they printed.</summary>
+    public string Run(params string[] lines)
+    {
+        int from = output.ToString().Length;
+        foreach (string line in lines) Host.Run(line);
+        return output.ToString().Substring(from);
+    }
+
+    public string All { get { return output.ToString(); } }
+
+    public static int Pref(string key) { return PlayerPrefs.GetInt(key); }
+
+    public static T Find<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
+
+    public static GUITexture Gui(string name) { return Find<GUITexture>(name); }
+}
