@@ -13,6 +13,7 @@ public static class Program
         Host.Start(args, Console.Out);
         string line;
         while ((line = Console.ReadLine()) != null) Host.Run(line);
+        Host.Stop();
     }
 }
 
@@ -42,6 +43,9 @@ public static class Host
         PlayerPrefs.Load(prefs);
         Engine.LoadScene(scene);
     }
+
+    /// <summary>Ends the game: PlayerPrefs are written, as the engine does when the application quits.</summary>
+    public static void Stop() { PlayerPrefs.Save(); }
 
     static void Reset(Assembly assembly)
     {

@@ -11,6 +11,10 @@ public static class Scenes
         { "Init", Init },
         { "00.InitGame", InitGame },
         { "01.Title", Title },
+        { "02.StageSelect", StageSelect },
+        { "03.ScoreAttack", ScoreAttack },
+        { "04.Help", Help },
+        { "05.OptionNGUI", Option },
     };
 
     /// <summary>The builder of a scene, or null where the host has no such scene.</summary>
@@ -71,5 +75,73 @@ public static class Scenes
         Gui("GUI_btnOption", 188, 230, 100, 40);
         Gui("GUI_btnMoreGames", 0, 40, 60, 30);
         Make<TitleScript>("TitleScript");
+    }
+
+    /// <summary>The background, title and Back of a menu screen; its script scales them by height / 512.</summary>
+    static void MenuFrame()
+    {
+        Gui("GUI_background", 0, 0, 288, 512);
+        Gui("GUI_title", 44, 460, 200, 40);
+        Gui("GUI_titleLine", 0, 450, 288, 4);
+        Gui("GUI_btnBack", 10, 20, 60, 30);
+    }
+
+    static GameObject Swipe(int maxValue)
+    {
+        var swipe = Make<SwipeControl>("SwipeControlJS");
+        swipe.maxValue = maxValue;
+        swipe.gameObject.AddComponent<ImageDisplay>().img[0] = new Texture2D("page0");
+        return swipe.gameObject;
+    }
+
+    static void StageSelect()
+    {
+        MenuFrame();
+        Gui("GUI_btnUnlock", -40, 20, 60, 30);
+        Swipe(4);
+        var script = Make<StageSelectScript>("StageSelectScript");
+        string[] kinds = { "btnUnlocked", "btnLocked", "btnCleared", "btnOffer" };
+        for (int i = 0; i < 4; i++)
+        {
+            var button = Gui(kinds[i], 0, 0, 40, 40);
+            script.buttonPrefab[i] = Engine.Prefab(button.gameObject);
+        }
+        for (int i = 0; i < 5; i++) script.imageTexture[i] = new Texture2D("page" + i);
+    }
+
+    static void ScoreAttack()
+    {
+        MenuFrame();
+        Gui("GUI_btnRanking", 218, 20, 60, 30);
+        Gui("GUI_btnSelectEasy", 94, 340, 100, 40);
+        Gui("GUI_btnSelectNormal", 94, 280, 100, 40);
+        Gui("GUI_btnSelectHard", 94, 220, 100, 40);
+        Gui("GUI_frame", 20, 200, 248, 200);
+        Make<ScoreAttackScript>("ScoreAttackScript");
+    }
+
+    static void Help()
+    {
+        MenuFrame();
+        Swipe(4);
+        Make<HelpScript>("HelpScript");
+    }
+
+    static void Option()
+    {
+        MenuFrame();
+        Make<UICheckbox>("SoundCheckbox");
+        Make<UICheckbox>("NotificationCheckbox");
+        var controls = Make("ControlType");
+        foreach (string name in new[] { "Checkbox-Swing", "Checkbox-Flick", "Checkbox-Both" })
+            Make<UICheckbox>(name, controls).radioButtonRoot = controls.transform;
+        Make<UILabel>("AddonLabel").text = "Remove ads";
+        Make<UILabel>("AddonBuyLabel").text = "Buy";
+        Make<UILabel>("AddonRestoreLabel").text = "Restore";
+        Make("AddonBuyButton");
+        Make("AddonBuyButtonDisabled");
+        Make("AddonRestoreButton");
+        Make<Camera>("2D Camera");
+        Make<OptionScriptNGUI>("OptionScriptNGUI");
     }
 }

@@ -20,6 +20,14 @@ public sealed class Play
         return new Play("--prefs", file);
     }
 
+    /// <summary>A start that has waited for the title screen.</summary>
+    public static Play AtTitle(params string[] prefs)
+    {
+        Play play = WithPrefs(prefs);
+        play.Run("wait 3");
+        return play;
+    }
+
     /// <summary>Runs the command lines and gives what they printed.</summary>
     public string Run(params string[] lines)
     {
@@ -29,6 +37,8 @@ public sealed class Play
     }
 
     public string All { get { return output.ToString(); } }
+
+    public static string Scene { get { return Application.loadedLevelName; } }
 
     public static int Pref(string key) { return PlayerPrefs.GetInt(key); }
 
