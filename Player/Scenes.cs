@@ -17,6 +17,16 @@ public static class Scenes
         { "05.OptionNGUI", Option },
     };
 
+    static readonly string[] places = { "bar", "airport", "forest", "europe", "kairou" };
+
+    static Scenes()
+    {
+        var stages = new List<string> { "Stage-scoreattack-easy", "Stage-scoreattack-normal", "Stage-scoreattack-hard", "Ending" };
+        foreach (string place in places)
+            for (int no = 1; no <= 10; no++) stages.Add("Stage-" + place + "-" + no.ToString("00"));
+        foreach (string stage in stages) builders[stage] = () => Stage(stage);
+    }
+
     /// <summary>The builder of a scene, or null where the host has no such scene.</summary>
     public static Action Get(string name)
     {
@@ -143,5 +153,95 @@ public static class Scenes
         Make("AddonRestoreButton");
         Make<Camera>("2D Camera");
         Make<OptionScriptNGUI>("OptionScriptNGUI");
+    }
+
+    static Collider Plane(string name, Vector3 position, Vector3 normal, int layer, GameObject parent = null)
+    {
+        var plane = Make<Collider>(name, parent);
+        plane.transform.position = position;
+        plane.normal = normal;
+        plane.gameObject.layer = layer;
+        return plane;
+    }
+
+    /// <summary>The common layout of a stage: camera and its intro path, the throw screen, the
+    /// floor, the glass, the ball and the game's UI.</summary>
+    static void Stage(string scene)
+    {
+        bool scoreAttack = scene.StartsWith("Stage-scoreattack");
+        var camera = Make<Camera>("Main Camera");
+        camera.transform.position = new Vector3(0, 20, 0);
+        camera.gameObject.AddComponent<AudioSource>();
+        var path = Make<iTweenPath>("StartCameraPath");
+        path.pathName = "StartCameraPath";
+        path.nodes.Add(new Vector3(0, 60, 80));
+        path.nodes.Add(camera.transform.position);
+        Plane("BallPositionScreen", new Vector3(0, 0, 10), new Vector3(0, 0, -1), 8);
+        Plane("Floor", Vector3.zero, Vector3.up, 9);
+        var glass = Make(scene.Contains("airport") ? "GlassAirport" : scene.Contains("europe") ? "GlassEurope" : "GlassBar");
+        glass.transform.position = new Vector3(0, 0, 100);
+        Plane("Glass", new Vector3(0, 0, 100), new Vector3(0, 0, -1), 0, glass);
+        Plane("GlassPoint", new Vector3(0, 5, 100), Vector3.up, 0, glass);
+        GameUI();
+
+        var input = camera.gameObject.AddComponent<InputManager>();
+        input.ballOBJ = Ball();
+        input.ballNo = 5;
+        input.isScoreAttack = scoreAttack;
+        if (!scoreAttack && scene != "Ending") input.superBall = SuperBall();
+    }
+
+    static GameObject Ball()
+    {
+        var ball = Make<BallScript>("ball");
+        ball.gameObject.AddComponent<Rigidbody>();
+        ball.gameObject.AddComponent<AudioSource>();
+        var shadow = Make<Renderer>("shadow");
+        shadow.sharedMaterial = new Material("shadow");
+        ball.shadowPrefab = Engine.Prefab(shadow.gameObject);
+        var material = new Material("ball");
+        for (int i = 0; i < 3; i++)
+        {
+            var lod = Make<Renderer>("ball_lod" + (i + 1), ball.gameObject);
+            lod.sharedMaterial = material;
+            ball.lodObject[i] = lod.gameObject;
+        }
+        ball.luckyBall = Make("luckyBall", ball.gameObject);
+        return Engine.Prefab(ball.gameObject);
+    }
+
+    static GameObject SuperBall()
+    {
+        var ball = Make<BallScript2>("SuperBall");
+        ball.gameObject.AddComponent<Rigidbody>();
+        for (int i = 0; i < 4; i++) ball.subObjects[i] = Make("SuperBallPart" + i, ball.gameObject);
+        ball.gameObject.active = false;
+        return ball.gameObject;
+    }
+
+    static void GameUI()
+    {
+        var ui = Make<GameUIScript>("GameUI").gameObject;
+        Make("GameHeader", ui);
+        foreach (string effect in new[] { "Ready", "Start", "NewRecord", "Good", "Great", "Wonderful", "Excellent", "Amazing", "BuzzerBeater", "2Combo", "3Combo", "4Combo", "5Combo", "10Combo" })
+            Make<TweenColor>("Effect" + effect, ui);
+        foreach (string se in new[] { "GlassIn", "ClapHands", "BonusPoint", "GlassHit", "Tick", "Buzzer" })
+            Make<AudioSource>("SE_" + se, ui);
+        Make("PauseButton", ui);
+        Make("PauseWindow", ui);
+        var result = Make("ResultWindow", ui);
+        foreach (string sprite in new[] { "SpriteStageClear", "SpriteStageFailed", "SpriteStageResult" }) Make(sprite, result);
+        foreach (string button in new[] { "NextButton", "TwitterButton", "FacebookButton" })
+        {
+            Make("UISlicedSprite", Make(button, result));
+            Make(button + "Disabled", result);
+        }
+        Make("AddonWindow", ui);
+        Make("SniperBallButton", ui);
+        Make<UILabel>("SniperBallRemainTime", ui);
+        Make("BallImage", ui);
+        foreach (string label in new[] { "StageNoLabel", "BallNoLabel", "ScoreLabel", "HiScoreLabel", "TimerLabel", "ResultHighScoreLabel", "ResultScoreLabel" })
+            Make<UILabel>(label, ui);
+        Make<Camera>("2D Camera");
     }
 }

@@ -28,6 +28,23 @@ public sealed class Play
         return play;
     }
 
+    /// <summary>A start that has gone through the title into a stage and waited out the camera's intro.</summary>
+    public static Play InStage(string stage, params string[] prefs)
+    {
+        Play play = AtTitle(prefs);
+        play.Run("scene " + stage, "wait 3.5");
+        return play;
+    }
+
+    /// <summary>An upward flick from the middle of the screen, and the time the throw screen needs
+    /// to come back.</summary>
+    public const string Throw = "drag 288 200 288 500";
+
+    public static GameObject NewestBall()
+    {
+        return Engine.objects.LastOrDefault(g => g.name == "ball(Clone)");
+    }
+
     /// <summary>Runs the command lines and gives what they printed.</summary>
     public string Run(params string[] lines)
     {
