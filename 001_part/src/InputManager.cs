@@ -176,6 +176,27 @@ public class InputManager : MonoBehaviour
 
 	public virtual void Update()
 	{
+		// While a ball is held, the accelerometer is sampled: a low-pass value for the sideways
+		// aim, and what is left of the reading above it for the swing's strength.
+		if(_ball != null)
+		{
+			Vector3 acceleration = Input.acceleration;
+			if(_lastAcceleration == Vector3.zero)
+			{
+				_lastAcceleration = acceleration;
+			}
+			_lastAcceleration = Vector3.Lerp(_lastAcceleration, acceleration, 0.1f);
+			_accelLowVal.Push(_lastAcceleration);
+			_accelHighVal.Push(acceleration - _lastAcceleration);
+			if(_accelLowVal.length > 120)
+			{
+				_accelLowVal.Shift();
+			}
+			if(_accelHighVal.length > 120)
+			{
+				_accelHighVal.Shift();
+			}
+		}
 	}
 
 	public virtual void FixedUpdate()

@@ -187,6 +187,8 @@ public class StageSelectScript : MonoBehaviour
 
 	public virtual void OnApplicationPause(bool pause)
 	{
+		// Back from the offer wall: ask how many points were earned there.
+		if(!pause) TapjoyPlugin.GetTapPoints();
 	}
 	public virtual IEnumerator StartView()
 	{
@@ -259,7 +261,9 @@ public class StageSelectScript : MonoBehaviour
 
 	public virtual void OnUnlockButton()
 	{
-		
+		PlayerPrefs.SetInt("UnlockRequested",1);
+		PlayerPrefs.Save();
+		TapjoyPlugin.ShowOffers();
 	}
 
 	public virtual void UnlockStage()
@@ -348,10 +352,11 @@ public class StageSelectScript : MonoBehaviour
 	public virtual void TapPointsReceived(int totalPoints)
 	{
 		Debug.Log("TapPointsReceived:"+totalPoints);
-		// The points are positive and an unlock is pending, so nothing is done here. Any other
-		// case resets Unlock to active and clears the request.
+		// The points are positive and an unlock is pending, so they are spent and TapPointsSpent
+		// unlocks the stage. Any other case resets Unlock to active and clears the request.
 		if(PlayerPrefs.GetInt("UnlockRequested") > 0 && totalPoints > 0)
 		{
+			TapjoyPlugin.SpendTapPoints(totalPoints);
 		}
 		else
 		{
