@@ -15,6 +15,8 @@ public static class Scenes
         { "03.ScoreAttack", ScoreAttack },
         { "04.Help", Help },
         { "05.OptionNGUI", Option },
+        { "Stage-bar-demo", Demo },
+        { "TrialEnding", TrialEnding },
     };
 
     static readonly string[] places = { "bar", "airport", "forest", "europe", "kairou" };
@@ -189,6 +191,123 @@ public static class Scenes
         input.ballNo = 5;
         input.isScoreAttack = scoreAttack;
         if (!scoreAttack && scene != "Ending") input.superBall = SuperBall();
+        string[] parts = scene.Split('-');
+        if (parts.Length == 3 && int.TryParse(parts[2], out int no)) Pieces(camera.gameObject, parts[1], no);
+    }
+
+    /// <summary>What a stage of that place and number holds beside the common layout; SBAppendNN
+    /// goes on the Main Camera of stage NN.</summary>
+    static void Pieces(GameObject camera, string place, int no)
+    {
+        var targets = new List<GameObject>();
+        if (place == "airport")
+        {
+            Conveyor();
+            if (no == 1) Make<Airport01Script>("Airport01Script");
+            if (no == 5) Make<Airport05Script>("Airport05Script");
+            if (no == 9) Make<Airport09Script>("Airport09Script");
+            if (no == 10) Make<Airport10Script>("Airport10Script");
+            if (no == 2 || no == 8) targets.Add(Elevator());
+            if (no == 10) targets.AddRange(new[] { Make("Barrier"), GameObject.Find("suitcase01"), GameObject.Find("suitcase02"), GameObject.Find("suitcase03") });
+        }
+        else if (place == "forest")
+        {
+            var reduce = Make<ForestReduceScript>("ForestReduce");
+            reduce.targetObjects = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+            {
+                var tree = Make<ForestObjScript>("ForestObj" + (i + 1));
+                tree.gameObject.AddComponent<Rigidbody>();
+                tree.transform.position = new Vector3(i * 20 - 20, 10, 60);
+                reduce.targetObjects[i] = tree.gameObject;
+            }
+        }
+        else if (place == "europe")
+        {
+            var mover = Mover("GlassMover", new Vector3(20, 0, 0), true);
+            mover.gameObject.AddComponent<MoveGlassScript>().glass = GameObject.Find("GlassEurope");
+        }
+        else if (place == "kairou")
+        {
+            Make<Kairou01Script>("Turner").delay = 0.5f;
+            var notice = Make<Kairou03Script>("Notice");
+            notice.objects[0] = Mover("Wall", new Vector3(0, 0, 30), false).gameObject;
+            var door = Make<Kairou02Script>("Door");
+            door.@object[0] = Make("DoorOpen", door.gameObject);
+            door.@object[1] = Make("DoorClosed", door.gameObject);
+            door.noticeObject = notice.gameObject;
+            door.noticeMessage = "Show";
+            var lantern = Mover("Lantern", new Vector3(20, 30, 50), true);
+            lantern.transform.position = new Vector3(0, 30, 50);
+            lantern.moveFrom = lantern.transform.position;
+            lantern.gameObject.AddComponent<ShadowScript>().shadow = Make("LanternShadow");
+        }
+        Type append = typeof(InputManager).Assembly.GetType("SBAppend" + ((Array.IndexOf(places, place)) * 10 + no));
+        if (append == null) return;
+        Component script = camera.AddComponent(append);
+        var field = append.GetField("targetObjects");
+        var array = (GameObject[])field.GetValue(script);
+        for (int i = targets.Count; i < array.Length; i++)
+        {
+            var block = Make<Rigidbody>("Block" + (i + 1));
+            targets.Add(block.gameObject);
+        }
+        field.SetValue(script, targets.ToArray());
+    }
+
+    static MoveOjbectScript Mover(string name, Vector3 moveTo, bool repeat)
+    {
+        var mover = Make<MoveOjbectScript>(name);
+        mover.moveTo = moveTo;
+        mover.delay = 0.5f;
+        mover.isRepeat = repeat;
+        mover.repeatInterval1 = 1;
+        mover.repeatInterval2 = 1;
+        return mover;
+    }
+
+    static void Conveyor()
+    {
+        var conveyor = Make<AirportConveyorScript>("ConveyorStartPos");
+        for (int i = 0; i < 3; i++)
+        {
+            conveyor.texBelt1[i] = new Material("belt1-" + i);
+            conveyor.texBelt2[i] = new Material("belt2-" + i);
+        }
+        Make<Renderer>("AIR-BELT01");
+        Make<Renderer>("AIR-BELT02");
+        for (int i = 1; i <= 10; i++) Make("suitcase" + i.ToString("00")).transform.position = new Vector3(-40, 5, 70);
+        var path = Make<iTweenPath>("ConveyorPath");
+        path.pathName = "ConveyorPath";
+        path.nodes.AddRange(new[] { new Vector3(-40, 5, 70), new Vector3(40, 5, 70), new Vector3(40, 5, 90), new Vector3(-40, 5, 90) });
+    }
+
+    /// <summary>The elevator pole, its button and doors.</summary>
+    static GameObject Elevator()
+    {
+        var pole = Make<AirportElevatorScript>("EvPole").gameObject;
+        pole.AddComponent<AudioSource>();
+        Make<Collider>("EvButton", pole);
+        Make("EvDoor01");
+        Make("EvDoor02");
+        return pole;
+    }
+
+    static void Demo()
+    {
+        var camera = Make<Camera>("Main Camera");
+        camera.transform.position = new Vector3(0, 80, 50);
+        camera.gameObject.AddComponent<AudioSource>();
+        Plane("Floor", Vector3.zero, Vector3.up, 9);
+        camera.gameObject.AddComponent<DemoStageScript>().ballOBJ = Ball();
+    }
+
+    static void TrialEnding()
+    {
+        Gui("GUI_trialEndingBG", 0, 0, 288, 512);
+        Gui("GUI_btniTunesLink", 94, 200, 100, 40);
+        Gui("GUI_btnBack", 10, 20, 60, 30);
+        Make<TrialEndingScript>("TrialEndingScript");
     }
 
     static GameObject Ball()
