@@ -98,12 +98,11 @@ public static class Scenes
         Gui("GUI_btnBack", 10, 20, 60, 30);
     }
 
-    static GameObject Swipe(int maxValue)
+    static void Swipe(int maxValue)
     {
         var swipe = Make<SwipeControl>("SwipeControlJS");
         swipe.maxValue = maxValue;
         swipe.gameObject.AddComponent<ImageDisplay>().img[0] = new Texture2D("page0");
-        return swipe.gameObject;
     }
 
     static void StageSelect()
