@@ -22,7 +22,6 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public static implicit operator bool(Object o) { return !IsNull(o); }
         public override bool Equals(object o) { return o is Object other ? this == other : o == null && destroyed; }
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name; }
@@ -71,8 +70,6 @@ namespace UnityEngine
             components.Add(transform);
             Engine.Add(this);
         }
-
-        public GameObject() : this("New Game Object") { }
 
         public bool active
         {
@@ -193,8 +190,6 @@ namespace UnityEngine
                 if ((object)value != null) value.children.Add(this);
             }
         }
-
-        public int childCount { get { return children.Count; } }
 
         public void Rotate(Vector3 eulerAngles) { rotation.eulerAngles = rotation.eulerAngles + eulerAngles; }
     }
