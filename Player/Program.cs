@@ -106,11 +106,10 @@ public static class Host
             case "wait":
                 for (int n = (int)Math.Round(Number(w[1]) * 60); n > 0; n--) Engine.Frame();
                 break;
-            case "send":
+            case "click":
                 GameObject target = Newest(w[1]);
                 if (target == null) { Engine.output.WriteLine("host: no active object " + w[1]); return; }
-                object arg = w.Count > 3 ? (int.TryParse(w[3], out int whole) ? whole : (object)w[3]) : null;
-                target.SendMessage(w[2], arg);
+                target.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
                 break;
             case "collide":
             case "trigger":

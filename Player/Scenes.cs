@@ -47,6 +47,15 @@ public static class Scenes
         return Make(name, parent).AddComponent<T>();
     }
 
+    /// <summary>An NGUI button: a tap on it sends functionName to target.</summary>
+    static GameObject Button(GameObject button, GameObject target, string functionName)
+    {
+        var message = button.AddComponent<UIButtonMessage>();
+        message.target = target;
+        message.functionName = functionName;
+        return button;
+    }
+
     /// <summary>A GUITexture with its inset in the units that its script scales.</summary>
     static GUITexture Gui(string name, float x, float y, float width, float height)
     {
@@ -149,11 +158,12 @@ public static class Scenes
         Make<UILabel>("AddonLabel").text = "Remove ads";
         Make<UILabel>("AddonBuyLabel").text = "Buy";
         Make<UILabel>("AddonRestoreLabel").text = "Restore";
-        Make("AddonBuyButton");
+        var handler = Make("OptionScriptNGUI");
+        Button(Make("AddonBuyButton"), handler, "OnPurchaseProduct");
         Make("AddonBuyButtonDisabled");
-        Make("AddonRestoreButton");
+        Button(Make("AddonRestoreButton"), handler, "OnRestoreProduct");
         Make<Camera>("2D Camera");
-        Make<OptionScriptNGUI>("OptionScriptNGUI");
+        handler.AddComponent<OptionScriptNGUI>();
     }
 
     static Collider Plane(string name, Vector3 position, Vector3 normal, int layer, GameObject parent = null)
@@ -345,17 +355,21 @@ public static class Scenes
             Make<TweenColor>("Effect" + effect, ui);
         foreach (string se in new[] { "GlassIn", "ClapHands", "BonusPoint", "GlassHit", "Tick", "Buzzer" })
             Make<AudioSource>("SE_" + se, ui);
-        Make("PauseButton", ui);
-        Make("PauseWindow", ui);
+        Button(Make("PauseButton", ui), ui, "OnPauseButton");
+        var pause = Make("PauseWindow", ui);
+        foreach (string button in new[] { "ResumeButton", "RetryButton", "MenuButton", "TopButton" })
+            Button(Make(button, pause), ui, "On" + button);
         var result = Make("ResultWindow", ui);
         foreach (string sprite in new[] { "SpriteStageClear", "SpriteStageFailed", "SpriteStageResult" }) Make(sprite, result);
         foreach (string button in new[] { "NextButton", "TwitterButton", "FacebookButton" })
         {
-            Make("UISlicedSprite", Make(button, result));
+            Make("UISlicedSprite", Button(Make(button, result), ui, "On" + button));
             Make(button + "Disabled", result);
         }
-        Make("AddonWindow", ui);
-        Make("SniperBallButton", ui);
+        var addon = Make("AddonWindow", ui);
+        Button(Make("AddonButton", addon), ui, "OnAddonButton");
+        Button(Make("RestoreButton", addon), ui, "OnRestoreButton");
+        Button(Make("SniperBallButton", ui), ui, "OnSniperBallButton");
         Make<UILabel>("SniperBallRemainTime", ui);
         Make("BallImage", ui);
         foreach (string label in new[] { "StageNoLabel", "BallNoLabel", "ScoreLabel", "HiScoreLabel", "TimerLabel", "ResultHighScoreLabel", "ResultScoreLabel" })

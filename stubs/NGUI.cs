@@ -1,5 +1,5 @@
-// Stand-in for the NGUI user-interface plug-in: labels, check boxes (with radio groups) and the
-// colour tween that the game's effects play.
+// Stand-in for the NGUI user-interface plug-in: labels, check boxes (with radio groups), the
+// colour tween that the game's effects play and the button message that passes a tap on.
 using UnityEngine;
 
 public class UILabel : MonoBehaviour
@@ -52,4 +52,13 @@ public class TweenColor : MonoBehaviour
         var label = GetComponent<UILabel>();
         if (label != null) label.color = Color.Lerp(from, to, factor);
     }
+}
+
+/// <summary>On a tap (OnClick) it sends functionName to target.</summary>
+public class UIButtonMessage : MonoBehaviour
+{
+    public GameObject target;
+    public string functionName;
+
+    void OnClick() { target.SendMessage(functionName); }
 }

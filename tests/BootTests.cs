@@ -18,7 +18,7 @@ public class BootTests
     [Fact]
     public void SavedClearsUnlockTheFollowingStagesAndThePurchaseHidesTheBanner()
     {
-        var play = Play.WithPrefs("StageCleared_1=5", "DisableAds=1");
+        var play = Play.Bought("StageCleared_1=5");
         play.Run("wait 3");
         Assert.True(InitGameScript.sceneCleared[0]);
         Assert.False(InitGameScript.sceneCleared[1]);

@@ -60,8 +60,8 @@ public class MenuTests
     [Fact]
     public void WithoutAdsTheNextStageIsPlainlyLocked()
     {
-        var play = Play.AtTitle("DisableAds=1");
-        play.Run("tap GUI_btnPlay", "wait 2");
+        var play = Play.Bought();
+        play.Run("wait 3", "tap GUI_btnPlay", "wait 2");
         Assert.Equal("btnLocked(Clone)", StageButtons()[1].name);
     }
 
@@ -95,16 +95,16 @@ public class MenuTests
         Assert.True(Play.Find<UICheckbox>("SoundCheckbox").isChecked);
         Assert.True(Play.Find<UICheckbox>("Checkbox-Swing").isChecked);
         Assert.False(Play.Find<UICheckbox>("NotificationCheckbox").isChecked);
-        play.Run("send SoundCheckbox OnClick", "wait 0.1");
+        play.Run("click SoundCheckbox", "wait 0.1");
         Assert.Equal(0, Play.Pref("SoundEnabled"));
         Assert.False(Play.Find<AudioSource>("BGM_Title").isPlaying);
-        play.Run("send SoundCheckbox OnClick", "wait 0.1");
+        play.Run("click SoundCheckbox", "wait 0.1");
         Assert.Equal(1, Play.Pref("SoundEnabled"));
         Assert.True(Play.Find<AudioSource>("BGM_Title").isPlaying);
-        play.Run("send Checkbox-Flick OnClick", "wait 0.1");
+        play.Run("click Checkbox-Flick", "wait 0.1");
         Assert.Equal(1, Play.Pref("ControlType"));
         Assert.Single(new[] { "Checkbox-Swing", "Checkbox-Flick", "Checkbox-Both" }, n => Play.Find<UICheckbox>(n).isChecked);
-        play.Run("send NotificationCheckbox OnClick", "wait 0.1");
+        play.Run("click NotificationCheckbox", "wait 0.1");
         Assert.Equal(1, Play.Pref("NotificationEnabled"));
     }
 
@@ -112,10 +112,10 @@ public class MenuTests
     public void OptionPurchaseNeedsAPaymentAndRestoreFindsIt()
     {
         var play = Play.AtTitle();
-        play.Run("tap GUI_btnOption", "wait 1", "send OptionScriptNGUI OnPurchaseProduct");
+        Assert.Contains("billing: nothing was paid for disable_ad", play.Run("tap GUI_btnOption", "wait 1", "click AddonBuyButton"));
         Assert.Equal(0, Play.Pref("DisableAds"));
         GoogleIAB.ownedForTest.Add("disable_ad");
-        play.Run("send OptionScriptNGUI OnPurchaseProduct");
+        play.Run("click AddonBuyButton");
         Assert.Equal(1, Play.Pref("DisableAds"));
         Assert.Contains("ad banner: hidden", play.Run("show"));
         Assert.Equal("Purchased", Play.Find<UILabel>("AddonBuyLabel").text);
@@ -123,7 +123,7 @@ public class MenuTests
         play = Play.AtTitle();
         GoogleIAB.ownedForTest.Add("disable_ad");
         play.Run("tap GUI_btnOption", "wait 1");
-        Assert.Contains("PurchasesListReceived:", play.Run("send OptionScriptNGUI OnRestoreProduct"));
+        Assert.Contains("PurchasesListReceived:", play.Run("click AddonRestoreButton"));
         Assert.Equal(1, Play.Pref("DisableAds"));
     }
 }

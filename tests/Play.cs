@@ -20,6 +20,19 @@ public sealed class Play
         return new Play("--prefs", file);
     }
 
+    /// <summary>A new start on a prefs file (with these lines) in which the add-on was bought in the
+    /// options, through a purchase that the test owns.</summary>
+    public static Play Bought(params string[] prefs)
+    {
+        string file = Path.GetTempFileName();
+        File.WriteAllLines(file, prefs);
+        Play play = new Play("--prefs", file);
+        Prime31.GoogleIAB.ownedForTest.Add("disable_ad");
+        play.Run("wait 3", "tap GUI_btnOption", "wait 1", "click AddonBuyButton");
+        Host.Stop();
+        return new Play("--prefs", file);
+    }
+
     /// <summary>A start that has waited for the title screen.</summary>
     public static Play AtTitle(params string[] prefs)
     {

@@ -12,11 +12,12 @@ public class SniperAndPiecesTests
     static Play Sniper(string stage)
     {
         var play = Play.InStage(stage);
-        Assert.False(Active("SniperBallButton"));
+        Assert.Contains("host: no active object SniperBallButton", play.Run("click SniperBallButton"));
+        Assert.Equal(0, Play.Pref("IsSniperBallMode"));
         GoogleIAB.ownedForTest.Add("disable_ad");
-        play.Run("send GameUI OnAddonButton", "scene " + stage, "wait 3.5");
+        play.Run("click AddonButton", "scene " + stage, "wait 3.5");
         Assert.True(Active("SniperBallButton"));
-        play.Run("send GameUI OnSniperBallButton");
+        play.Run("click SniperBallButton");
         Assert.Equal(1, Play.Pref("IsSniperBallMode"));
         return play;
     }
@@ -32,7 +33,7 @@ public class SniperAndPiecesTests
         Assert.True(Play.Find<GameUIScript>("GameUI").IsGameFinished());
         // The time left counts whole seconds of the real clock.
         System.Threading.Thread.Sleep(1100);
-        Assert.DoesNotContain("scene:", play.Run("send GameUI OnSniperBallButton", "wait 1"));
+        Assert.DoesNotContain("scene:", play.Run("click SniperBallButton", "wait 1"));
         Assert.Equal("23:59", Play.Find<UILabel>("SniperBallRemainTime").text);
     }
 

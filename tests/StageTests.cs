@@ -26,7 +26,7 @@ public class StageTests
         Assert.False(Active("SpriteStageFailed"));
         Assert.Equal((100 + 3000 + 4 * 800).ToString(), Play.Find<UILabel>("ResultScoreLabel").text);
         Assert.Equal(6300, Play.Pref("score1"));
-        play.Run("send GameUI OnNextButton", "wait 1");
+        play.Run("click NextButton", "wait 1");
         Assert.Equal("Stage-bar-02", Play.Scene);
     }
 
@@ -41,7 +41,7 @@ public class StageTests
         Assert.False(Active("SpriteStageClear"));
         Assert.False(Active("NextButton"));
         Assert.True(Active("NextButtonDisabled"));
-        string output = play.Run("send GameUI OnRetryButton", "wait 0.1");
+        string output = play.Run("click RetryButton", "wait 0.1");
         Assert.Contains("scene: Stage-bar-01", output);
     }
 
@@ -49,13 +49,13 @@ public class StageTests
     public void PauseStopsTimeResumeRestoresItAndTheMenusLoad()
     {
         var play = Play.InStage("Stage-bar-01");
-        play.Run("send GameUI OnPauseButton");
+        play.Run("click PauseButton");
         Assert.Equal(0, Time.timeScale);
-        play.Run("send GameUI OnResumeButton", "wait 0.5");
+        play.Run("click ResumeButton", "wait 0.5");
         Assert.Equal(7, Time.timeScale);
-        play.Run("send GameUI OnMenuButton", "wait 1");
+        play.Run("click MenuButton", "wait 1");
         Assert.Equal("02.StageSelect", Play.Scene);
-        play.Run("scene Stage-bar-01", "wait 1", "send GameUI OnTopButton", "wait 1");
+        play.Run("scene Stage-bar-01", "wait 1", "click TopButton", "wait 1");
         Assert.Equal("01.Title", Play.Scene);
     }
 
@@ -86,9 +86,10 @@ public class StageTests
         play.Run(Play.Throw, "wait 0.4", "collide ball GlassPoint", "wait 6");
         string post = UI.CreatePostString(true);
         Assert.StartsWith("I have just cleared stage 1.", post);
-        play.Run("send GameUI OnTwitterButton");
+        play.Run("click TwitterButton");
         Assert.Equal(post, Play.Find<SNSScript>("SNSScript").lastPost);
-        play.Run("send SNSScript Share nothing", "send GameUI OnFacebookButton");
+        Play.Find<SNSScript>("SNSScript").lastPost = null;
+        play.Run("click FacebookButton");
         Assert.Equal(post, Play.Find<SNSScript>("SNSScript").lastPost);
     }
 
@@ -96,10 +97,10 @@ public class StageTests
     public void AddonInTheResultWindowNeedsAPayment()
     {
         var play = Play.InStage("Stage-bar-01");
-        play.Run("send GameUI OnAddonButton");
+        play.Run("click AddonButton");
         Assert.Equal(0, Play.Pref("DisableAds"));
         GoogleIAB.ownedForTest.Add("disable_ad");
-        play.Run("send GameUI OnAddonButton");
+        play.Run("click AddonButton");
         Assert.Equal(1, Play.Pref("DisableAds"));
         Assert.Contains("ad banner: hidden", play.Run("show"));
     }
@@ -108,7 +109,7 @@ public class StageTests
     public void NextAfterTheLastStageLoadsTheEndingWhoseCameraLoops()
     {
         var play = Play.InStage("Stage-kairou-10");
-        play.Run(Play.Throw, "wait 0.4", "collide ball GlassPoint", "wait 6", "send GameUI OnNextButton", "wait 1");
+        play.Run(Play.Throw, "wait 0.4", "collide ball GlassPoint", "wait 6", "click NextButton", "wait 1");
         Assert.Equal("Ending", Play.Scene);
         // Along the path the camera only comes down; a loop takes it back up to the start.
         Transform camera = GameObject.Find("Main Camera").transform;
