@@ -107,11 +107,13 @@ public static class Scenes
         Gui("GUI_btnBack", 10, 20, 60, 30);
     }
 
-    static void Swipe(int maxValue)
+    static ImageDisplay Swipe(int maxValue)
     {
         var swipe = Make<SwipeControl>("SwipeControlJS");
         swipe.maxValue = maxValue;
-        swipe.gameObject.AddComponent<ImageDisplay>().img[0] = new Texture2D("page0");
+        var display = swipe.gameObject.AddComponent<ImageDisplay>();
+        display.img[0] = new Texture2D("page0");
+        return display;
     }
 
     static void StageSelect()
@@ -143,7 +145,8 @@ public static class Scenes
     static void Help()
     {
         MenuFrame();
-        Swipe(4);
+        ImageDisplay pages = Swipe(4);
+        for (int i = 1; i < 5; i++) pages.img[i] = new Texture2D("page" + i);
         Make<HelpScript>("HelpScript");
     }
 

@@ -81,8 +81,12 @@ public class MenuTests
     public void HelpPagesFollowDragsAndBackLoadsTheTitle()
     {
         var play = Play.AtTitle();
-        play.Run("tap GUI_btnHelp", "wait 1", "drag 400 100 200 100");
+        string first = play.Run("tap GUI_btnHelp", "wait 1", "show");
+        Assert.Contains("drawn: texture page0 ", first);
+        string next = play.Run("drag 400 100 200 100", "wait 0.1", "show");
         Assert.Equal(1, Play.Find<SwipeControl>("SwipeControlJS").currentValue);
+        Assert.Contains("drawn: texture page1 ", next);
+        Assert.DoesNotContain("page0", next);
         play.Run("tap GUI_btnBack", "wait 1");
         Assert.Equal("01.Title", Play.Scene);
     }
