@@ -12,20 +12,22 @@ public sealed class Play
 
     public Play(params string[] args) { Host.Start(args, output); }
 
-    /// <summary>A start with these PlayerPrefs lines (key=value) in a new file.</summary>
-    public static Play WithPrefs(params string[] prefs)
+    /// <summary>A new file with these PlayerPrefs lines (key=value).</summary>
+    static string PrefsFile(string[] prefs)
     {
         string file = Path.GetTempFileName();
         File.WriteAllLines(file, prefs);
-        return new Play("--prefs", file);
+        return file;
     }
+
+    /// <summary>A start with these PlayerPrefs lines in a new file.</summary>
+    public static Play WithPrefs(params string[] prefs) { return new Play("--prefs", PrefsFile(prefs)); }
 
     /// <summary>A new start on a prefs file (with these lines) in which the add-on was bought in the
     /// options, through a purchase that the test owns.</summary>
     public static Play Bought(params string[] prefs)
     {
-        string file = Path.GetTempFileName();
-        File.WriteAllLines(file, prefs);
+        string file = PrefsFile(prefs);
         Play play = new Play("--prefs", file);
         Prime31.GoogleIAB.ownedForTest.Add("disable_ad");
         play.Run("wait 3", "tap GUI_btnOption", "wait 1", "click AddonBuyButton");
