@@ -74,6 +74,9 @@ public sealed class Play
 
     public static int Pref(string key) { return PlayerPrefs.GetInt(key); }
 
+    /// <summary>Whether an active object of that name is in the scene.</summary>
+    public static bool Active(string name) { return GameObject.Find(name) != null; }
+
     public static T Find<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
 
     public static GUITexture Gui(string name) { return Find<GUITexture>(name); }

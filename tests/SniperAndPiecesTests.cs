@@ -4,8 +4,6 @@ using Xunit;
 
 public class SniperAndPiecesTests
 {
-    static bool Active(string name) { return GameObject.Find(name) != null; }
-
     static Vector3 At(string name) { return GameObject.Find(name).transform.position; }
 
     /// <summary>Buys the add-on in the stage's result window, then plays the stage again in sniper mode.</summary>
@@ -16,7 +14,7 @@ public class SniperAndPiecesTests
         Assert.Equal(0, Play.Pref("IsSniperBallMode"));
         GoogleIAB.ownedForTest.Add("disable_ad");
         play.Run("click AddonButton", "scene " + stage, "wait 3.5");
-        Assert.True(Active("SniperBallButton"));
+        Assert.True(Play.Active("SniperBallButton"));
         play.Run("click SniperBallButton");
         Assert.Equal(1, Play.Pref("IsSniperBallMode"));
         return play;
@@ -88,11 +86,11 @@ public class SniperAndPiecesTests
     public void AKairouDoorContactSwapsItsObjectsAndMovesTheNoticedOnes()
     {
         var play = Play.InStage("Stage-kairou-01");
-        Assert.False(Active("DoorOpen"));
+        Assert.False(Play.Active("DoorOpen"));
         Assert.Equal(30, At("Wall").z);
         play.Run(Play.Throw, "wait 0.4", "collide ball Door", "wait 1.5");
-        Assert.True(Active("DoorOpen"));
-        Assert.False(Active("DoorClosed"));
+        Assert.True(Play.Active("DoorOpen"));
+        Assert.False(Play.Active("DoorClosed"));
         Assert.Equal(0, At("Wall").z);
     }
 
@@ -111,8 +109,8 @@ public class SniperAndPiecesTests
     {
         var play = Play.InStage("Stage-forest-01");
         play.Run("collide ForestObj2 Floor");
-        Assert.False(Active("ForestObj2"));
-        Assert.True(Active("ForestObj1"));
+        Assert.False(Play.Active("ForestObj2"));
+        Assert.True(Play.Active("ForestObj1"));
     }
 
     [Fact]

@@ -8,8 +8,6 @@ public class StageTests
     static InputManager Input { get { return Play.Find<InputManager>("Main Camera"); } }
     static GameUIScript UI { get { return Play.Find<GameUIScript>("GameUI"); } }
 
-    static bool Active(string name) { return GameObject.Find(name) != null; }
-
     [Fact]
     public void AThrowIntoTheGlassClearsTheStageAndNextLoadsTheFollowingOne()
     {
@@ -22,8 +20,8 @@ public class StageTests
         play.Run("collide ball GlassPoint", "wait 6");
         Assert.Equal(1, Play.Pref("StageCleared_1"));
         Assert.Equal(2, Play.Pref("UnlockedSceneCnt"));
-        Assert.True(Active("SpriteStageClear"));
-        Assert.False(Active("SpriteStageFailed"));
+        Assert.True(Play.Active("SpriteStageClear"));
+        Assert.False(Play.Active("SpriteStageFailed"));
         Assert.Equal((100 + 3000 + 4 * 800).ToString(), Play.Find<UILabel>("ResultScoreLabel").text);
         Assert.Equal(6300, Play.Pref("score1"));
         play.Run("click NextButton", "wait 1");
@@ -37,10 +35,10 @@ public class StageTests
         for (int i = 0; i < 5; i++) play.Run(Play.Throw, "wait 0.4", "collide ball Floor");
         play.Run("wait 3");
         Assert.True(UI.IsGameFinished());
-        Assert.True(Active("SpriteStageFailed"));
-        Assert.False(Active("SpriteStageClear"));
-        Assert.False(Active("NextButton"));
-        Assert.True(Active("NextButtonDisabled"));
+        Assert.True(Play.Active("SpriteStageFailed"));
+        Assert.False(Play.Active("SpriteStageClear"));
+        Assert.False(Play.Active("NextButton"));
+        Assert.True(Play.Active("NextButtonDisabled"));
         string output = play.Run("click RetryButton", "wait 0.1");
         Assert.Contains("scene: Stage-bar-01", output);
     }
