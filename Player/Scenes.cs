@@ -237,6 +237,8 @@ public static class Scenes
         else if (place == "europe")
         {
             var mover = Mover("GlassMover", new Vector3(20, 0, 0), true);
+            mover.transform.position = new Vector3(-20, 0, 0);
+            mover.moveFrom = mover.transform.position;
             mover.gameObject.AddComponent<MoveGlassScript>().glass = GameObject.Find("GlassEurope");
         }
         else if (place == "kairou")

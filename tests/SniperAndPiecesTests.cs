@@ -102,6 +102,7 @@ public class SniperAndPiecesTests
         Vector3 lantern = At("Lantern"), shadow = At("LanternShadow");
         Assert.True(lantern.x > 0);
         Assert.Equal(new Vector3(lantern.x, 0.5f, lantern.z), shadow);
+        Assert.Equal(Vector3.zero, GameObject.Find("LanternShadow").transform.rotation.eulerAngles);
     }
 
     [Fact]
@@ -119,7 +120,7 @@ public class SniperAndPiecesTests
         var play = Play.InStage("Stage-europe-01");
         play.Run("wait 2.5");
         Assert.True(At("GlassMover").x > 0);
-        Assert.Equal(At("GlassMover") + new Vector3(0, 0, 100), At("GlassEurope"));
+        Assert.Equal(At("GlassMover") + new Vector3(20, 0, 100), At("GlassEurope"));
     }
 
     [Fact]

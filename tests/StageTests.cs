@@ -15,6 +15,7 @@ public class StageTests
         play.Run(Play.Throw, "wait 0.4");
         Assert.True(Play.NewestBall().GetComponent<Rigidbody>().velocity.z > 0);
         Assert.Equal(4, Input.ballNo);
+        Assert.Equal(Vector3.zero, GameObject.Find("shadow(Clone)").transform.rotation.eulerAngles);
         play.Run("collide ball Glass");
         Assert.Equal(100, UI.score);
         play.Run("collide ball GlassPoint", "wait 6");

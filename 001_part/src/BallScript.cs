@@ -56,7 +56,7 @@ public class BallScript : MonoBehaviour
 				Vector3 pos = _shadowObj.transform.position;
 				pos.y = y;
 				_shadowObj.transform.position = pos;
-				_shadowObj.transform.Rotate(hit.normal);
+				_shadowObj.transform.up = hit.normal;
 			}else{
 				_shadowObj.transform.position = gameObject.transform.position;
 				// With no surface below, the shadow is sent 3000 units down, out of view.

@@ -48,15 +48,6 @@ public class GUI_ScoreScript : MonoBehaviour {
     // constructor
 
     public GUI_ScoreScript() {
-        // Layout is authored for a 288x512 reference screen. Y positions use the height ratio and
-        // sizes use the width ratio. For example, on 640x1136, _screenScale is 2.21875 and
-        // _screenScaleX is about 2.222.
-        _screenScale = Screen.height/512.0f;
-        _screenScaleX = Screen.width/288.0f;
-
-        // This copies timerValue as it is when the object is constructed. Update later compares
-        // against timerValue as it is then.
-        _timerNo = timerValue;
     }
 
     //============================================================
@@ -64,17 +55,26 @@ public class GUI_ScoreScript : MonoBehaviour {
 
     // Awake is called when the script instance is being loaded.
     public virtual void Awake () {
+        // Layout is authored for a 288x512 reference screen. Y positions use the height ratio and
+        // sizes use the width ratio. For example, on 640x1136, _screenScale is 2.21875 and
+        // _screenScaleX is about 2.222.
+        _screenScale = Screen.height/512.0f;
+        _screenScaleX = Screen.width/288.0f;
+
+        // This copies timerValue as it is set on the object. Update later compares against
+        // timerValue as it is then.
+        _timerNo = timerValue;
     }
 
     // Update is called once per frame
     public virtual void Update () {
         // The countdown runs only in score attack and only after InitGameView has stamped
-        // _timerStartOffset. Until then the offset stays 0 and the timer does not move.
-        if(isScoreAttack && _timerStartOffset > 0) {
+        // _timerStartOffset. Until then the offset stays 0 and the timer does not move. Under the 0
+        // time scale of the pause window it does not move either.
+        if(isScoreAttack && _timerStartOffset > 0 && Time.timeScale > 0) {
             // Elapsed time is divided by Time.timeScale, so the game's 6x speed-up does not make
             // the clock run faster. For example, with offset 10, timeSinceLevelLoad 22 and
             // timeScale 6, diff = floor(12/6) = 2 and the display shows 58 when timerValue is 60.
-            // Under the 0 time scale of the pause window this divides by zero.
             int diff = Mathf.FloorToInt((Time.timeSinceLevelLoad - _timerStartOffset)/Time.timeScale);
             // The digits are rebuilt only when the whole-second value changes, not every frame.
             if((timerValue - diff) != _timerNo) {

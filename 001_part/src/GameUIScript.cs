@@ -97,8 +97,6 @@ public class GameUIScript : MonoBehaviour
 	public GameUIScript()
 	{
 		timerValue = 60;
-		_screenScaleY = UnityEngine.Screen.height / 512f;
-		_screenScaleX = UnityEngine.Screen.width / 320f;
 		_EffectImage = new GameObject[14];
 		_EffectSE = new GameObject[6];
 		_timerNo = timerValue;
@@ -110,11 +108,13 @@ public class GameUIScript : MonoBehaviour
 
 	public virtual void Awake()
 	{
+		_screenScaleY = UnityEngine.Screen.height / 512f;
+		_screenScaleX = UnityEngine.Screen.width / 320f;
 	}
 
 	public virtual void Update()
 	{
-		if (isScoreAttack && _timerStartOffset > 0)
+		if (isScoreAttack && _timerStartOffset > 0 && UnityEngine.Time.timeScale > 0)
 		{
 			int elapsed = UnityEngine.Mathf.FloorToInt((UnityEngine.Time.timeSinceLevelLoad - _timerStartOffset) / UnityEngine.Time.timeScale);
 			if (timerValue - elapsed != _timerNo)

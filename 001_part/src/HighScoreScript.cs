@@ -16,12 +16,13 @@ public class HighScoreScript : MonoBehaviour {
     /// <summary>
     /// Same 512-pixel reference height as Awake, used for the OnGUI matrix.
     /// </summary>
-    private float _screenScale = Screen.height / 512.0f;
+    private float _screenScale;
 
     public virtual void Awake () {
         float screenScale;		// âÊñ ÇÃÉXÉPÅ[Éã
 
         screenScale = Screen.height / 512.0f;
+        _screenScale = screenScale;
 
         // ÉçiÉÉèîÇåƒÇ—èoÇ∑
         _loading = GameObject.Find("GUI_Loading");

@@ -37,7 +37,7 @@ public class InputManager : MonoBehaviour
 
 	public Color fogColor = new Color(0, 0, 0, 0);
 
-	float _screenScale = Screen.height / 512f;
+	float _screenScale;
 
 	GameObject _ball;
 
@@ -94,6 +94,7 @@ public class InputManager : MonoBehaviour
 
 	public virtual void Awake()
 	{
+		_screenScale = Screen.height / 512f;
 		// Every duration below is multiplied by Time.timeScale so waits and tweens keep their
 		// real-time length while physics runs seven times faster. Changing this factor changes
 		// throw physics, not the UI timing.

@@ -15,9 +15,9 @@ public class MoveGlassScript : UnityEngine.MonoBehaviour
 
 	public virtual void Start()
 	{
-		// The glass's starting world position is captured once here, so moving the glass elsewhere
-		// before Start shifts every later frame by the same amount.
-		_offset = glass.transform.position;
+		// The glass's starting position relative to this object is captured once here, so moving
+		// the glass elsewhere before Start shifts every later frame by the same amount.
+		_offset = glass.transform.position - transform.position;
 	}
 
 	public virtual void Update()

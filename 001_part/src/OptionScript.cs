@@ -36,16 +36,15 @@ public class OptionScript : MonoBehaviour
 	{
 		_button = new GameObject[1];
 		_selectedButton = -1;
-		// Layout was authored for a 512-pixel-high screen; on a 1024-high screen everything is
-		// drawn at scale 2.
-		_screenScale = Screen.height / 512f;
-		
 		_soundEnabled = true;
 		_controlType = new bool[3];
 	}
 
 	public void Awake()
 	{
+		// Layout was authored for a 512-pixel-high screen; on a 1024-high screen everything is
+		// drawn at scale 2.
+		_screenScale = Screen.height / 512f;
 		float ratio = (float)Screen.height / 512;
 
 		_loading = GameObject.Find("GUI_Loading");

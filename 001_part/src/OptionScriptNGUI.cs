@@ -25,10 +25,9 @@ public class OptionScriptNGUI : MonoBehaviour
 	private int _selectedButton = -1;
 	private bool _isInputDisabled;
 	/// <summary>
-	/// Field initialisers run at construction, so Screen.height is read once when the component is
-	/// created.
+	/// Screen.height is read once, in Awake.
 	/// </summary>
-	private float _screenScale = Screen.height / 512f;
+	private float _screenScale;
 	
 	private bool _soundEnabled = true;
 	private int _controlType;
@@ -40,6 +39,7 @@ public class OptionScriptNGUI : MonoBehaviour
 
 	public void Awake()
 	{
+		_screenScale = Screen.height / 512f;
 		float ratio = (float)Screen.height / 512;
 		
 		_loading = GameObject.Find("GUI_Loading");

@@ -15,7 +15,7 @@ public class ScoreAttackScript : MonoBehaviour {
 	int 		_selectedButton = -1;
 	bool		_isInputDisabled = false;
 
-	float _screenScale = Screen.height / 512.0f;
+	float _screenScale;
 
 	//------------------------------------------------------
 	//初期化
@@ -24,6 +24,7 @@ public class ScoreAttackScript : MonoBehaviour {
 		// Layout is authored for a 512-pixel-high screen; on a 1024-pixel screen every inset is
 		// doubled.
 		float screenScale = Screen.height / 512.0f;
+		_screenScale = screenScale;
 
 		//ローディング画面
 		_loading = GameObject.Find("GUI_Loading");

@@ -33,7 +33,7 @@ public class ShadowScript : UnityEngine.MonoBehaviour
 				Vector3 pos = shadow.transform.position;
 				pos.y = num;
 				shadow.transform.position = pos;
-				shadow.transform.Rotate(hit.normal);
+				shadow.transform.up = hit.normal;
 			}
 			else
 			{

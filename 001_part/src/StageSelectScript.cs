@@ -27,13 +27,13 @@ public class StageSelectScript : MonoBehaviour
 		// 10 buttons each.
 		_button = new GameObject[52];
 		_selectedButton = -1;
-		// GUI sizes are authored for a 512-pixel-high screen. For example, a 1024-pixel-high
-		// screen gives a scale of 2.0.
-		_screenScale = Screen.height/512.0f;
 	}
 
 	public virtual void Awake()
 	{
+		// GUI sizes are authored for a 512-pixel-high screen. For example, a 1024-pixel-high
+		// screen gives a scale of 2.0.
+		_screenScale = Screen.height/512.0f;
 		_loading = GameObject.Find("GUI_Loading");
 		if (_loading != null)
 		{

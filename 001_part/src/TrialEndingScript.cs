@@ -11,12 +11,12 @@ public class TrialEndingScript : MonoBehaviour {
 
     public TrialEndingScript()
 	{
-		// Scale factor against a 512-pixel-high layout, e.g. a 768-pixel screen gives 1.5.
-		_screenScale = Screen.height / 512f;
     }
 
 	public virtual void Awake()
 	{
+		// Scale factor against a 512-pixel-high layout, e.g. a 768-pixel screen gives 1.5.
+		_screenScale = Screen.height / 512f;
 		float ratio = Screen.height / 512f;
 		
 		_loading = GameObject.Find("GUI_Loading");

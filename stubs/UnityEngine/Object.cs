@@ -192,6 +192,13 @@ namespace UnityEngine
         }
 
         public void Rotate(Vector3 eulerAngles) { rotation.eulerAngles = rotation.eulerAngles + eulerAngles; }
+
+        /// <summary>Turns the object so that its up axis points along the (unit) value: a turn about
+        /// x, then one about z.</summary>
+        public Vector3 up
+        {
+            set { rotation.eulerAngles = new Vector3((float)(Math.Atan2(value.z, value.y) * 180 / Math.PI), 0, (float)(Math.Asin(-value.x) * 180 / Math.PI)); }
+        }
     }
 
     public class YieldInstruction { }
