@@ -42,10 +42,10 @@ public class OptionScript : MonoBehaviour
 
 	public void Awake()
 	{
+		float ratio = (float)Screen.height / 512;
 		// Layout was authored for a 512-pixel-high screen; on a 1024-high screen everything is
 		// drawn at scale 2.
-		_screenScale = Screen.height / 512f;
-		float ratio = (float)Screen.height / 512;
+		_screenScale = ratio;
 
 		_loading = GameObject.Find("GUI_Loading");
 		if( _loading != null)

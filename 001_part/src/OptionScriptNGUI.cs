@@ -39,8 +39,8 @@ public class OptionScriptNGUI : MonoBehaviour
 
 	public void Awake()
 	{
-		_screenScale = Screen.height / 512f;
 		float ratio = (float)Screen.height / 512;
+		_screenScale = ratio;
 		
 		_loading = GameObject.Find("GUI_Loading");
 		if( _loading != null)

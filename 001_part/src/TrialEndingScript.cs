@@ -15,9 +15,9 @@ public class TrialEndingScript : MonoBehaviour {
 
 	public virtual void Awake()
 	{
-		// Scale factor against a 512-pixel-high layout, e.g. a 768-pixel screen gives 1.5.
-		_screenScale = Screen.height / 512f;
 		float ratio = Screen.height / 512f;
+		// Scale factor against a 512-pixel-high layout, e.g. a 768-pixel screen gives 1.5.
+		_screenScale = ratio;
 		
 		_loading = GameObject.Find("GUI_Loading");
 		if (_loading != null) {

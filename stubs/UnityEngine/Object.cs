@@ -191,8 +191,6 @@ namespace UnityEngine
             }
         }
 
-        public void Rotate(Vector3 eulerAngles) { rotation.eulerAngles = rotation.eulerAngles + eulerAngles; }
-
         /// <summary>Turns the object so that its up axis points along the (unit) value: a turn about
         /// x, then one about z.</summary>
         public Vector3 up
