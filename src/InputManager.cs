@@ -99,11 +99,11 @@ public class InputManager : MonoBehaviour
 		// real-time length while physics runs seven times faster. Changing this factor changes
 		// throw physics, not the UI timing.
 		Time.timeScale = 7;
-		_soundEnabled = PlayerPrefs.GetInt("SoundEnabled", 1) == 1 ? true : false;
+		_soundEnabled = PlayerPrefs.GetInt("SoundEnabled", 1) == 1;
 		_controlType = PlayerPrefs.GetInt("ControlType", 2);
 		_mainCamera = GameObject.Find("Main Camera");
 		_throwScreen = GameObject.Find("BallPositionScreen");
-		_isSniperBallMode = PlayerPrefs.GetInt("IsSniperBallMode", 0) == 1 ? true : false;
+		_isSniperBallMode = PlayerPrefs.GetInt("IsSniperBallMode", 0) == 1;
 		if(isScoreAttack)
 		{
 			GameObject glass = GetGlassObject();
@@ -153,7 +153,7 @@ public class InputManager : MonoBehaviour
 			_UIScript = (GameUIScript)GameUI.GetComponent(typeof(GameUIScript));
 			_UIScript.isScoreAttack = isScoreAttack;
 			_UIScript.timeScale = (int)Time.timeScale;
-			_UIScript.highScore = PlayerPrefs.GetInt(("score") + (_stageNo));
+			_UIScript.highScore = PlayerPrefs.GetInt("score" + _stageNo);
 			_UIScript.InitUI();
 			_UIScript.SetStageNoLabel(_stageNo);
 			_UIScript.SetBallNoLabel(ballNo);
@@ -208,25 +208,25 @@ public class InputManager : MonoBehaviour
 		}
 		if(Input.touchCount > 0)
 		{
-			var consumeIterator2 = ((IEnumerable)Input.touches).GetEnumerator();
-			while(consumeIterator2.MoveNext())
+			var touchIterator = Input.touches.GetEnumerator();
+			while(touchIterator.MoveNext())
 			{
-				Touch tc = (Touch)consumeIterator2.Current;
+				Touch tc = (Touch)touchIterator.Current;
 				TouchProc(tc.fingerId, tc.position, tc.tapCount, tc.phase);
 				break;
 			}
 		}
 		else if(Input.GetMouseButtonDown(0))
 		{
-			TouchProc(0, (Vector2)Input.mousePosition, 1, TouchPhase.Began);
+			TouchProc(0, Input.mousePosition, 1, TouchPhase.Began);
 		}
 		else if(Input.GetMouseButton(0))
 		{
-			TouchProc(0, (Vector2)Input.mousePosition, 1, TouchPhase.Moved);
+			TouchProc(0, Input.mousePosition, 1, TouchPhase.Moved);
 		}
 		else if(Input.GetMouseButtonUp(0))
 		{
-			TouchProc(0, (Vector2)Input.mousePosition, 1, TouchPhase.Ended);
+			TouchProc(0, Input.mousePosition, 1, TouchPhase.Ended);
 		}
 		if(_glassMoveInterval != -999f)
 		{
@@ -236,7 +236,7 @@ public class InputManager : MonoBehaviour
 			_glassMoveInterval -= Time.deltaTime / Time.timeScale;
 			if(_glassMoveInterval <= 0)
 			{
-				StartCoroutine_Auto((MoveGlass()));
+				StartCoroutine_Auto(MoveGlass());
 				_glassMoveInterval = -999;
 			}
 		}
@@ -249,14 +249,14 @@ public class InputManager : MonoBehaviour
 		_accelHighVal.Push(Vector3.zero);
 		_lastAcceleration = Vector3.zero;
 		{
-			var consumeIterator3 = UnityRuntimeServices.GetEnumerator(_ballObjects);
-			while(consumeIterator3.MoveNext())
+			var ballIterator = UnityRuntimeServices.GetEnumerator(_ballObjects);
+			while(ballIterator.MoveNext())
 			{
-				object temp = consumeIterator3.Current;
+				object temp = ballIterator.Current;
 				if(!(temp is GameObject)) temp = RuntimeServices.Coerce(temp, typeof(GameObject));
 				GameObject ball = (GameObject)temp;
 				UnityEngine.Object.Destroy(ball);
-				UnityRuntimeServices.Update(consumeIterator3, ball);
+				UnityRuntimeServices.Update(ballIterator, ball);
 			}
 		}
 		_ballObjects.Clear();
@@ -267,7 +267,7 @@ public class InputManager : MonoBehaviour
 			{
 				_UIScript.SetBallNoLabel(ballNo);
 			}
-			gameObject.SendMessage("ForSuperBall", ((object)null), SendMessageOptions.DontRequireReceiver);
+			gameObject.SendMessage("ForSuperBall", null, SendMessageOptions.DontRequireReceiver);
 		}
 		GameObject glassPoint = GameObject.Find("GlassPoint");
 		if(Application.loadedLevelName == "Ending")
@@ -291,7 +291,7 @@ public class InputManager : MonoBehaviour
 			// The intro starts 60% of the way from the camera toward the glass, then moves back to
 			// the camera's own position.
 			float tx = glass.transform.position.x * 0.6f + gameObject.transform.position.x * 0.4f;
-			float ty = glass.transform.position.y * 0.6f + gameObject.transform.position.y * 0.4f + 0;
+			float ty = glass.transform.position.y * 0.6f + gameObject.transform.position.y * 0.4f;
 			float tz = glass.transform.position.z * 0.6f + gameObject.transform.position.z * 0.4f;
 			Vector3 fromPos = new Vector3(tx, ty, tz);
 			Vector3 pos = gameObject.transform.position;
@@ -333,7 +333,7 @@ public class InputManager : MonoBehaviour
 		{
 			// A ball held during the intro is released with zero movement so that it goes through
 			// the normal removal path.
-			TouchProc(0, (Vector2)Vector3.zero, 1, TouchPhase.Ended);
+			TouchProc(0, Vector2.zero, 1, TouchPhase.Ended);
 			_ball = null;
 		}
 		if(_isSniperBallMode == true)
@@ -364,7 +364,7 @@ public class InputManager : MonoBehaviour
 			{
 				return;
 			}
-			Ray ray = Camera.main.ScreenPointToRay(((Vector3)position));
+			Ray ray = Camera.main.ScreenPointToRay(position);
 			RaycastHit hit;
 			hit = default(RaycastHit);
 			// The raycast only hits layer 8, so only surfaces on that layer can place a ball.
@@ -433,37 +433,37 @@ public class InputManager : MonoBehaviour
 			}
 			if(_controlType == 0 || _controlType == 2)
 			{
-				var consumeIterator4 = UnityRuntimeServices.GetEnumerator(_accelHighVal);
-				float x4 = 0;
-				float y4 = 0;
-				float z4 = 0;
-				while(consumeIterator4.MoveNext())
+				var highIterator = UnityRuntimeServices.GetEnumerator(_accelHighVal);
+				float maxY = 0;
+				float maxZ = 0;
+				float sumY = 0;
+				while(highIterator.MoveNext())
 				{
-					Vector3 v2 = (Vector3)consumeIterator4.Current;
-					if(Mathf.Abs(v2.y) > x4)
+					Vector3 highVal = (Vector3)highIterator.Current;
+					if(Mathf.Abs(highVal.y) > maxY)
 					{
-						x4 = Mathf.Abs(v2.y);
-						UnityRuntimeServices.Update(consumeIterator4, v2);
+						maxY = Mathf.Abs(highVal.y);
+						UnityRuntimeServices.Update(highIterator, highVal);
 					}
-					if(Mathf.Abs(v2.z) > y4)
+					if(Mathf.Abs(highVal.z) > maxZ)
 					{
-						y4 = Mathf.Abs(v2.z);
-						UnityRuntimeServices.Update(consumeIterator4, v2);
+						maxZ = Mathf.Abs(highVal.z);
+						UnityRuntimeServices.Update(highIterator, highVal);
 					}
-					if(v2.y >= 0.1f)
+					if(highVal.y >= 0.1f)
 					{
-						z4 += (v2).y;
-						UnityRuntimeServices.Update(consumeIterator4, v2);
+						sumY += highVal.y;
+						UnityRuntimeServices.Update(highIterator, highVal);
 					}
 				}
-				// Tilt throw speed: strongest |y| (x4) weighs most, strongest |z| (y4) half as
-				// much, and the sum of y readings of at least 0.1 (z4) adds a little. For example
-				// x4=1, y4=0, z4=0 gives 600, enough on its own to pass the 350 throw threshold.
-				resultSpeed[0] = Mathf.Pow(x4, 0.7f) * 600 + Mathf.Pow(y4, 0.7f) * 300 + Mathf.Pow(z4, 1.7f) * 14;
+				// Tilt throw speed: the strongest |y| weighs most, the strongest |z| half as much,
+				// and the sum of y readings of at least 0.1 adds a little. For example maxY=1,
+				// maxZ=0, sumY=0 gives 600, enough on its own to pass the 350 throw threshold.
+				resultSpeed[0] = Mathf.Pow(maxY, 0.7f) * 600 + Mathf.Pow(maxZ, 0.7f) * 300 + Mathf.Pow(sumY, 1.7f) * 14;
 				// Only the newest low-pass sample steers sideways. The list always holds at least
 				// one entry because every reset pushes Vector3.zero back in.
-				Vector3 v1 = (Vector3)_accelLowVal[_accelLowVal.length - 1];
-				resultHorizontal[0] = (v1.x) * -55;
+				Vector3 lowVal = (Vector3)_accelLowVal[_accelLowVal.length - 1];
+				resultHorizontal[0] = lowVal.x * -55;
 				resultVertical[0] = 65;
 			}
 			if(_controlType == 1 || _controlType == 2)
@@ -474,7 +474,7 @@ public class InputManager : MonoBehaviour
 				// point, scaled to a 512-pixel-high screen. A 100-unit swipe gives 100 * 4.9 =
 				// 490, which is a throw.
 				resultSpeed[1] = Vector2.Distance(lastPos, firstPos) / _screenScale;
-				resultSpeed[1] = (resultSpeed[1] * 4.9f) + 0;
+				resultSpeed[1] = resultSpeed[1] * 4.9f;
 				float horizontalDiff = firstPos.x - lastPos.x;
 				float verticalDiff = lastPos.y - firstPos.y;
 				// With no horizontal movement the angle is 0, and with no vertical movement it is
@@ -498,7 +498,7 @@ public class InputManager : MonoBehaviour
 				{
 					// Angle in degrees from straight up. A swipe 50 right and 50 up gives
 					// horizontalDiff -50, verticalDiff 50, which is -45.
-					resultHorizontal[1] = Mathf.Atan((horizontalDiff) / verticalDiff) * 180 / 3.14159274f;
+					resultHorizontal[1] = Mathf.Atan(horizontalDiff / verticalDiff) * 180 / Mathf.PI;
 				}
 				resultVertical[1] = 55;
 			}
@@ -534,9 +534,9 @@ public class InputManager : MonoBehaviour
 			}
 			finalHorizontal -= cameraRotation.y;
 			finalVertical -= cameraRotation.x;
-			float tx3 = finalVertical * 3.14159274f / 180;
-			float ty3 = finalHorizontal * 3.14159274f / 180;
-			Vector3 throwForce = new Vector3(finalSpeed * Mathf.Cos(tx3) * Mathf.Sin(ty3), -finalSpeed * Mathf.Sin(tx3), finalSpeed * Mathf.Cos(tx3) * Mathf.Cos(ty3));
+			float pitch = finalVertical * Mathf.PI / 180;
+			float yaw = finalHorizontal * Mathf.PI / 180;
+			Vector3 throwForce = new Vector3(finalSpeed * Mathf.Cos(pitch) * Mathf.Sin(yaw), -finalSpeed * Mathf.Sin(pitch), finalSpeed * Mathf.Cos(pitch) * Mathf.Cos(yaw));
 			// The y component is forced positive so the throw always goes upward, whatever the
 			// pitch after the camera correction.
 			if(throwForce.y < 0)
@@ -549,7 +549,7 @@ public class InputManager : MonoBehaviour
 				_ball.GetComponent<Rigidbody>().velocity = Vector3.zero;
 				// x is negated to match the sign convention of resultHorizontal, where a rightward
 				// swipe gives a negative angle.
-				_ball.GetComponent<Rigidbody>().AddForce(-1 * throwForce.x, 1 * throwForce.y, 1 * throwForce.z);
+				_ball.GetComponent<Rigidbody>().AddForce(-throwForce.x, throwForce.y, throwForce.z);
 				_ballObjects.Push(_ball);
 				_ball.SendMessage("SetBallId", _ballObjects.Count);
 				_ball.SendMessage("Activate");
@@ -557,9 +557,9 @@ public class InputManager : MonoBehaviour
 				// index length-5 fades out.
 				if(_ballObjects.length > 4)
 				{
-					object temp2 = _ballObjects[_ballObjects.length - 5];
-					if(!(temp2 is GameObject)) temp2 = RuntimeServices.Coerce(temp2, typeof(GameObject));
-					GameObject ball = (GameObject)temp2;
+					object temp = _ballObjects[_ballObjects.length - 5];
+					if(!(temp is GameObject)) temp = RuntimeServices.Coerce(temp, typeof(GameObject));
+					GameObject ball = (GameObject)temp;
 					if(ball != null && ball.active)
 					{
 						ball.SendMessage("Fadeout");
@@ -573,7 +573,7 @@ public class InputManager : MonoBehaviour
 				{
 					_UIScript.SetBallNoLabel(ballNo);
 				}
-				StartCoroutine_Auto((DidEndThrowInterval()));
+				StartCoroutine_Auto(DidEndThrowInterval());
 			}
 			else
 			{
@@ -595,10 +595,10 @@ public class InputManager : MonoBehaviour
 	{
 		print("CreateDummyBall");
 		GameObject glass = GameObject.Find("GlassPoint");
-		TouchProc(0, (Vector2)Vector3.zero, 1, TouchPhase.Began);
+		TouchProc(0, Vector2.zero, 1, TouchPhase.Began);
 		if(_ball != null)
 		{
-			_ball.transform.position = glass.transform.position + new Vector3(0, 0, 0);
+			_ball.transform.position = glass.transform.position;
 			_ball.GetComponent<Rigidbody>().Sleep();
 			iTween.ScaleFrom(_ball, iTween.Hash(new object[] {
 				"x", 0.01f,
@@ -685,13 +685,13 @@ public class InputManager : MonoBehaviour
 			{
 				// Stage to bit: stage 23 gives mainNo 3 and subNo 2, so bit 4 is set in
 				// StageCleared_3. Ten stages fill the group at 1023.
-				int mainNo = (int)(Mathf.Floor(((_stageNo - 1)) / 10)) + 1;
-				int clearedValue = InitGameScript.GetProtectedValue(("StageCleared_") + (mainNo));
+				int mainNo = (int)Mathf.Floor((_stageNo - 1) / 10) + 1;
+				int clearedValue = InitGameScript.GetProtectedValue("StageCleared_" + mainNo);
 				int subNo = (_stageNo - 1) % 10;
 				int newClearedValue = clearedValue | (1 << subNo);
 				if(newClearedValue != clearedValue)
 				{
-					InitGameScript.SetProtectedValue(("StageCleared_") + (mainNo), newClearedValue);
+					InitGameScript.SetProtectedValue("StageCleared_" + mainNo, newClearedValue);
 				}
 				InitGameScript.sceneCleared[_stageNo - 1] = true;
 			}
@@ -759,7 +759,7 @@ public class InputManager : MonoBehaviour
 					effectNo = -1;
 				}
 			}
-			StartCoroutine_Auto((_UIScript.ShowGlassinEffect(effectNo, screenPoint)));
+			StartCoroutine_Auto(_UIScript.ShowGlassinEffect(effectNo, screenPoint));
 		}
 		PlayerPrefs.SetInt("GlassinCnt", PlayerPrefs.GetInt("GlassinCnt", 0) + 1);
 		PlayerPrefs.Save();
@@ -862,7 +862,7 @@ public class InputManager : MonoBehaviour
 				int i = 1;
 				while(i <= 5)
 				{
-					stageClearedTotal += InitGameScript.GetProtectedValue(("StageCleared_") + (i));
+					stageClearedTotal += InitGameScript.GetProtectedValue("StageCleared_" + i);
 					i++;
 				}
 				// 5115 is 5 * 1023, meaning all five groups are fully cleared.
@@ -893,19 +893,19 @@ public class InputManager : MonoBehaviour
 			}
 			yield break;
 		}
-		var consumeIterator5 = UnityRuntimeServices.GetEnumerator(_ballObjects);
-		while(consumeIterator5.MoveNext())
+		var ballIterator = UnityRuntimeServices.GetEnumerator(_ballObjects);
+		while(ballIterator.MoveNext())
 		{
-			object temp3 = consumeIterator5.Current;
-			if(!(temp3 is GameObject)) temp3 = RuntimeServices.Coerce(temp3, typeof(GameObject));
-			GameObject ball = (GameObject)temp3;
+			object temp = ballIterator.Current;
+			if(!(temp is GameObject)) temp = RuntimeServices.Coerce(temp, typeof(GameObject));
+			GameObject ball = (GameObject)temp;
 			if(ball.active)
 			{
 				ball.SendMessage("Fadeout");
-				UnityRuntimeServices.Update(consumeIterator5, ball);
+				UnityRuntimeServices.Update(ballIterator, ball);
 			}
 		}
-		StartCoroutine_Auto((ShowResult(3.2f)));
+		StartCoroutine_Auto(ShowResult(3.2f));
 		bool isNeedAnimation = true;
 		if(isNeedAnimation)
 		{
@@ -925,7 +925,7 @@ public class InputManager : MonoBehaviour
 	public virtual void OnScoreAttackTimeout()
 	{
 		ballNo = 0;
-		StartCoroutine_Auto((ShowResult(3f)));
+		StartCoroutine_Auto(ShowResult(3f));
 	}
 
 	public virtual IEnumerator ShowResult(float delay)
@@ -942,7 +942,7 @@ public class InputManager : MonoBehaviour
 		yield return new WaitForSeconds(delay * Time.timeScale);
 		if(_UIScript != null)
 		{
-			StartCoroutine_Auto((_UIScript.ShowResultWindow(true)));
+			StartCoroutine_Auto(_UIScript.ShowResultWindow(true));
 		}
 	}
 
@@ -977,12 +977,12 @@ public class InputManager : MonoBehaviour
 		while(true)
 		{
 			bool isFinished = true;
-			var consumeIterator6 = UnityRuntimeServices.GetEnumerator(_ballObjects);
-			while(consumeIterator6.MoveNext())
+			var ballIterator = UnityRuntimeServices.GetEnumerator(_ballObjects);
+			while(ballIterator.MoveNext())
 			{
-				object temp4 = consumeIterator6.Current;
-				if(!(temp4 is GameObject)) temp4 = RuntimeServices.Coerce(temp4, typeof(GameObject));
-				GameObject ball = (GameObject)temp4;
+				object temp = ballIterator.Current;
+				if(!(temp is GameObject)) temp = RuntimeServices.Coerce(temp, typeof(GameObject));
+				GameObject ball = (GameObject)temp;
 				if(ball.active)
 				{
 					isFinished = false;
@@ -1000,7 +1000,7 @@ public class InputManager : MonoBehaviour
 		{
 			isCleared = true;
 		}
-		StartCoroutine_Auto((_UIScript.ShowResultWindow(isCleared)));
+		StartCoroutine_Auto(_UIScript.ShowResultWindow(isCleared));
 	}
 
 	public virtual int Test()
