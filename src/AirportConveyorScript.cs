@@ -84,7 +84,6 @@ public class AirportConveyorScript : UnityEngine.MonoBehaviour
 			// Each delay is counted from the previous suitcase's start, so the first leaves at
 			// once and the second 4.3 seconds later.
 			yield return new WaitForSeconds(interval[i] * Time.timeScale);
-			GameObject obj = suitcase[i];
 			Hash args = new Hash();
 			args["path"] = iTweenPath.GetPath("ConveyorPath");
 			args["movetopath"] = true;
@@ -95,7 +94,7 @@ public class AirportConveyorScript : UnityEngine.MonoBehaviour
 			args["time"] = 32f * Time.timeScale;
 			args["looptype"] = "loop";
 			args["orienttopath"] = true;
-			iTween.MoveTo(obj, args);
+			iTween.MoveTo(suitcase[i], args);
 			i++;
 		}
 	}

@@ -57,8 +57,8 @@ public class AirportElevatorScript : UnityEngine.MonoBehaviour
 		// Both sides are cut to whole seconds, so the doors close once the elapsed fixed-step time
 		// reaches 15 seconds times timeScale. A scale below 1/15 gives 0, which never matches
 		// again after the first step.
-		int num = UnityScript.Lang.UnityBuiltins.parseInt(15 * Time.timeScale);
-		if (UnityScript.Lang.UnityBuiltins.parseInt(timer * Time.fixedDeltaTime) == num)
+		int closeTime = UnityScript.Lang.UnityBuiltins.parseInt(15 * Time.timeScale);
+		if (UnityScript.Lang.UnityBuiltins.parseInt(timer * Time.fixedDeltaTime) == closeTime)
 		{
 			CloseDoor();
 			timer = 0;
@@ -72,7 +72,6 @@ public class AirportElevatorScript : UnityEngine.MonoBehaviour
 		// tween.
 		if (!isOpened) return;
 		Debug.Log("Close");
-		GameObject obj = objDoor1;
 		Hash args = new Hash();
 		// The doors close toward the world origin, because iTween MoveTo uses world space unless
 		// told otherwise.
@@ -80,14 +79,13 @@ public class AirportElevatorScript : UnityEngine.MonoBehaviour
 		args["movetopath"] = false;
 		args["easeType"] = iTween.EaseType.easeInOutSine;
 		args["time"] = 2f * Time.timeScale;
-		iTween.MoveTo(obj, args);
-		GameObject obj2 = objDoor2;
+		iTween.MoveTo(objDoor1, args);
 		Hash args2 = new Hash();
 		args2["position"] = new Vector3(0, 0, 0);
 		args2["movetopath"] = false;
 		args2["easeType"] = iTween.EaseType.easeInOutSine;
 		args2["time"] = 2f * Time.timeScale;
-		iTween.MoveTo(obj2, args2);
+		iTween.MoveTo(objDoor2, args2);
 		isOpened = false;
 	}
 
@@ -95,20 +93,18 @@ public class AirportElevatorScript : UnityEngine.MonoBehaviour
 	{
 		if (isOpened) return;
 		Debug.Log("Open");
-		GameObject obj = objDoor1;
 		Hash args = new Hash();
 		args["position"] = new Vector3(0, 0, -70f);
 		args["movetopath"] = false;
 		args["easeType"] = iTween.EaseType.easeInOutSine;
 		args["time"] = 2f * Time.timeScale;
-		iTween.MoveTo(obj, args);
-		GameObject obj2 = objDoor2;
+		iTween.MoveTo(objDoor1, args);
 		Hash args2 = new Hash();
 		args2["position"] = new Vector3(0, 0, 70f);
 		args2["movetopath"] = false;
 		args2["easeType"] = iTween.EaseType.easeInOutSine;
 		args2["time"] = 2f * Time.timeScale;
-		iTween.MoveTo(obj2, args2);
+		iTween.MoveTo(objDoor2, args2);
 		isOpened = true;
 		// Needs an AudioSource on this object, otherwise GetComponent returns null and this line
 		// throws.

@@ -9,7 +9,7 @@ public class BallScript : MonoBehaviour
 	public GameObject[] lodObject;
 	public GameObject luckyBall;
 	private InputManager _inputManager;
-	private Vector3 _listenerPostion;
+	private Vector3 _listenerPosition;
 	private GameObject _shadowObj;
 	private int _ballId;
 	private bool _enable;
@@ -31,9 +31,9 @@ public class BallScript : MonoBehaviour
 		luckyBall.active = false;
 		GameObject mainCamera = GameObject.Find("Main Camera");
 		_inputManager = (InputManager)mainCamera.GetComponent("InputManager");
-		_listenerPostion = mainCamera.transform.position;
+		_listenerPosition = mainCamera.transform.position;
 		_shadowObj = (GameObject)Instantiate(shadowPrefab, gameObject.transform.position, shadowPrefab.transform.rotation);
-		_soundEnabled = PlayerPrefs.GetInt("SoundEnabled", 1) == 1 ? true : false;
+		_soundEnabled = PlayerPrefs.GetInt("SoundEnabled", 1) == 1;
 		if(_inputManager != null){
 			_isScoreAttack = _inputManager.isScoreAttack;
 			_deleteBallAtFloor = _inputManager.deleteBallAtFloor;
@@ -52,17 +52,15 @@ public class BallScript : MonoBehaviour
 				_shadowObj.transform.position = hit.point;
 				// Lifting the shadow 0.5 above the hit point keeps it from sinking into the
 				// surface.
-				float y = _shadowObj.transform.position.y + 0.5f;
 				Vector3 pos = _shadowObj.transform.position;
-				pos.y = y;
+				pos.y = pos.y + 0.5f;
 				_shadowObj.transform.position = pos;
 				_shadowObj.transform.up = hit.normal;
 			}else{
 				_shadowObj.transform.position = gameObject.transform.position;
 				// With no surface below, the shadow is sent 3000 units down, out of view.
-				float y = _shadowObj.transform.position.y - 3000.0f;
 				Vector3 pos = _shadowObj.transform.position;
-				pos.y = y;
+				pos.y = pos.y - 3000.0f;
 				_shadowObj.transform.position = pos;
 			}
 		}
@@ -83,10 +81,9 @@ public class BallScript : MonoBehaviour
 			// out.
 			if(gameObject.GetComponent<Rigidbody>().velocity.y > 0)
 			{
-				float _y = 0;
-				Vector3 _vel = gameObject.GetComponent<Rigidbody>().velocity;
-				_vel.y = _y;
-				gameObject.GetComponent<Rigidbody>().velocity = _vel;
+				Vector3 velocity = gameObject.GetComponent<Rigidbody>().velocity;
+				velocity.y = 0;
+				gameObject.GetComponent<Rigidbody>().velocity = velocity;
 			}
 		}
 
@@ -105,7 +102,7 @@ public class BallScript : MonoBehaviour
 		// Volume is capped at 20, e.g. a relative speed of 10 gives 100 * 0.08 = 8.
 		vol = (vol <= 20) ? vol : 20;
 		// ã¤ã³ã¹ãã³ã¹ã®è·é¢ããè¿ãã¨é³ã®å¤§ãããä¸ãã
-		float dis = Vector3.Distance(gameObject.transform.position, _listenerPostion);
+		float dis = Vector3.Distance(gameObject.transform.position, _listenerPosition);
 		// Power shrinks with distance to the camera and is clamped to 0..1, e.g. vol 8 at distance
 		// 16 gives (8 - 4) * 0.08 = 0.32.
 		float power = (vol - Mathf.Sqrt(dis)) * 0.08f;

@@ -18,8 +18,8 @@ public class BallScript2 : MonoBehaviour {
 
 	public void Awake()	{
 		GameObject camera = GameObject.Find( "Main Camera" );
-		_inputManager = (InputManager)(object)camera.GetComponent( "InputManager"	);
-		 _soundEnabled = (PlayerPrefs.GetInt("SoundEnabled",  1) == 1 ? true : false);
+		_inputManager = (InputManager)camera.GetComponent( "InputManager"	);
+		 _soundEnabled = PlayerPrefs.GetInt("SoundEnabled",  1) == 1;
 	}
 
 	public void Update()	{
@@ -168,7 +168,7 @@ public class BallScript2 : MonoBehaviour {
 
 		gameUI = GameObject.Find( "GameUI" );
 		if(gameUI!= null) {
-			gameUIScript = (GameUIScript)(object)gameUI.GetComponent( "GameUIScript"	);
+			gameUIScript = (GameUIScript)gameUI.GetComponent( "GameUIScript"	);
 			gameUIScript.SetBallNoLabel(0);
 		}
 

@@ -19,9 +19,8 @@ public class ForestObjScript : UnityEngine.MonoBehaviour
 
 	public virtual void OnCollisionEnter(Collision coll)
 	{
-		GameObject o = coll.gameObject;
 		// Matches the floor by exact object name, so renaming it stops this cleanup.
-		if (o.name == "Floor") UnityEngine.Object.Destroy(gameObject);
+		if (coll.gameObject.name == "Floor") UnityEngine.Object.Destroy(gameObject);
 	}
 
 	public virtual void Main()

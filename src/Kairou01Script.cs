@@ -33,20 +33,18 @@ public class Kairou01Script : UnityEngine.MonoBehaviour
 		current.y = -40.01173f;
 		gameObject.transform.position = current;
 		position.y = -40.01173f;
-		GameObject obj = gameObject;
 		Hash args = new Hash();
 		args["position"] = position;
-		iTween.MoveFrom(obj, args);
+		iTween.MoveFrom(gameObject, args);
 		yield return new WaitForSeconds(delay * Time.timeScale);
 		// After the delay the object rises to y = 151 over 4 seconds, and the rotation starts when
 		// the rise ends.
 		position.y = 151;
-		GameObject obj2 = gameObject;
 		Hash args2 = new Hash();
 		args2["position"] = position;
 		args2["easeType"] = iTween.EaseType.easeInOutSine;
 		args2["time"] = 4f * Time.timeScale;
-		iTween.MoveTo(obj2, args2);
+		iTween.MoveTo(gameObject, args2);
 		yield return new WaitForSeconds(4f * Time.timeScale);
 		StartCoroutine_Auto(RotateLoop());
 	}
@@ -55,34 +53,30 @@ public class Kairou01Script : UnityEngine.MonoBehaviour
 	{
 		while (true)
 		{
-			GameObject obj = gameObject;
 			Hash args = new Hash();
 			// Each half turn snaps to a known start angle, then turns 179.9 degrees so iTween does
 			// not take the short way back.
 			args["rotation"] = new Vector3(0, 0, 0);
-			iTween.RotateFrom(obj, args);
-			GameObject obj2 = gameObject;
+			iTween.RotateFrom(gameObject, args);
 			Hash args2 = new Hash();
 			args2["rotation"] = new Vector3(0, 179.9f, 0);
 			args2["easeType"] = iTween.EaseType.linear;
 			args2["time"] = 6f * Time.timeScale;
 			args2["looptype"] = "none";
-			iTween.RotateTo(obj2, args2);
+			iTween.RotateTo(gameObject, args2);
 			yield return new WaitForSeconds(6f * Time.timeScale);
 			// _isRotateActive is only checked between half turns, so stopping waits until the
 			// current 6-second turn ends.
 			if (!_isRotateActive) break;
-			GameObject obj3 = gameObject;
 			Hash args3 = new Hash();
 			args3["rotation"] = new Vector3(0, 180f, 0);
-			iTween.RotateFrom(obj3, args3);
-			GameObject obj4 = gameObject;
+			iTween.RotateFrom(gameObject, args3);
 			Hash args4 = new Hash();
 			args4["rotation"] = new Vector3(0, 359.9f, 0);
 			args4["easeType"] = iTween.EaseType.linear;
 			args4["time"] = 6f * Time.timeScale;
 			args4["looptype"] = "none";
-			iTween.RotateTo(obj4, args4);
+			iTween.RotateTo(gameObject, args4);
 			yield return new WaitForSeconds(6f * Time.timeScale);
 			if (!_isRotateActive) break;
 		}

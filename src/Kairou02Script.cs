@@ -37,11 +37,9 @@ public class Kairou02Script : UnityEngine.MonoBehaviour
 	{
 		while (true)
 		{
-			GameObject obj = gameObject;
 			Hash args = new Hash();
 			args["rotation"] = new Vector3(0, 0, 0);
-			iTween.RotateFrom(obj, args);
-			GameObject obj2 = gameObject;
+			iTween.RotateFrom(gameObject, args);
 			Hash args2 = new Hash();
 			// Turns in two half turns of 179.9 degrees so iTween does not reverse along the
 			// shorter path.
@@ -49,20 +47,18 @@ public class Kairou02Script : UnityEngine.MonoBehaviour
 			args2["easeType"] = iTween.EaseType.linear;
 			args2["time"] = 5f * Time.timeScale;
 			args2["looptype"] = "none";
-			iTween.RotateTo(obj2, args2);
+			iTween.RotateTo(gameObject, args2);
 			yield return new WaitForSeconds(5f * Time.timeScale);
 			if (!_isRotateActive) break;
-			GameObject obj3 = gameObject;
 			Hash args3 = new Hash();
 			args3["rotation"] = new Vector3(0, 180f, 0);
-			iTween.RotateFrom(obj3, args3);
-			GameObject obj4 = gameObject;
+			iTween.RotateFrom(gameObject, args3);
 			Hash args4 = new Hash();
 			args4["rotation"] = new Vector3(0, 359.9f, 0);
 			args4["easeType"] = iTween.EaseType.linear;
 			args4["time"] = 5f * Time.timeScale;
 			args4["looptype"] = "none";
-			iTween.RotateTo(obj4, args4);
+			iTween.RotateTo(gameObject, args4);
 			yield return new WaitForSeconds(5f * Time.timeScale);
 			if (!_isRotateActive) break;
 		}

@@ -21,8 +21,8 @@ public class Kairou03Script : MonoBehaviour {
 	{
 		// Each entry must have a receiver for "AnimationB", since SendMessage without options logs
 		// an error when none does; a null entry throws.
-		for (int btIndex = 0; btIndex < objects.Length; btIndex++) {
-			objects[btIndex].SendMessage("AnimationB");
+		for (int i = 0; i < objects.Length; i++) {
+			objects[i].SendMessage("AnimationB");
 		}
 	}
 

@@ -36,12 +36,11 @@ public class MoveOjbectScript : UnityEngine.MonoBehaviour
 
 	public virtual IEnumerator StartAnimation()
 	{
-		GameObject obj = gameObject;
 		// This first tween has no time set, so iTween's default duration applies while the object
 		// snaps toward moveFrom.
 		Hash args = new Hash();
 		args["position"] = moveFrom;
-		iTween.MoveTo(obj, args);
+		iTween.MoveTo(gameObject, args);
 		yield return new WaitForSeconds(delay * Time.timeScale);
 		AnimationA();
 		// The repeat loop starts right after the first move to moveTo, so its first wait must
@@ -64,22 +63,20 @@ public class MoveOjbectScript : UnityEngine.MonoBehaviour
 
 	public virtual void AnimationA()
 	{
-		GameObject obj = gameObject;
 		Hash args = new Hash();
 		args["position"] = moveTo;
 		args["easeType"] = iTween.EaseType.easeInOutSine;
 		args["time"] = animationTime * Time.timeScale;
-		iTween.MoveTo(obj, args);
+		iTween.MoveTo(gameObject, args);
 	}
 
 	public virtual void AnimationB()
 	{
-		GameObject obj = gameObject;
 		Hash args = new Hash();
 		args["position"] = moveFrom;
 		args["easeType"] = iTween.EaseType.easeInOutSine;
 		args["time"] = animationTime * Time.timeScale;
-		iTween.MoveTo(obj, args);
+		iTween.MoveTo(gameObject, args);
 	}
 
 	public virtual void Main()

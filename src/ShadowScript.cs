@@ -20,7 +20,6 @@ public class ShadowScript : UnityEngine.MonoBehaviour
 		if (shadow != null && shadow.active)
 		{
 			RaycastHit hit;
-			hit = default(RaycastHit);
 			// Only layer 9 is hit, so ground objects must be on that layer or the shadow drops out
 			// of view.
 			int layerMask = 1 << 9;
@@ -29,9 +28,8 @@ public class ShadowScript : UnityEngine.MonoBehaviour
 				shadow.transform.position = hit.point;
 				// Lifts the shadow 0.5 units above the hit point so it is not drawn inside the
 				// ground surface.
-				float num = shadow.transform.position.y + 0.5f;
 				Vector3 pos = shadow.transform.position;
-				pos.y = num;
+				pos.y = pos.y + 0.5f;
 				shadow.transform.position = pos;
 				shadow.transform.up = hit.normal;
 			}
@@ -40,10 +38,9 @@ public class ShadowScript : UnityEngine.MonoBehaviour
 				shadow.transform.position = gameObject.transform.position;
 				// With no ground below, the shadow is pushed 3000 units down, matching the ray
 				// length, to hide it.
-				float num2 = shadow.transform.position.y - 3000f;
-				Vector3 pos2 = shadow.transform.position;
-				pos2.y = num2;
-				shadow.transform.position = pos2;
+				Vector3 pos = shadow.transform.position;
+				pos.y = pos.y - 3000f;
+				shadow.transform.position = pos;
 			}
 		}
 	}
