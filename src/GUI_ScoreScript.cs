@@ -99,7 +99,7 @@ public class GUI_ScoreScript : MonoBehaviour {
     // initialize all gui objects
     public virtual void InitAll() {
         // A missing SoundEnabled key counts as sound on.
-        _soundEnabled = (PlayerPrefs.GetInt("SoundEnabled", 1) == 1 ? true : false);
+        _soundEnabled = PlayerPrefs.GetInt("SoundEnabled", 1) == 1;
         // The index in this array is the button id that ButtonHitTest returns and ButtonUp
         // switches on. Keep the order in step with those branches.
         _btnObjects[0] = GameObject.Find("GUI_btnPause");

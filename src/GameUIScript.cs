@@ -153,7 +153,6 @@ public class GameUIScript : MonoBehaviour
 		}
 		float scaleY = UnityEngine.Screen.height / 480f;
 		float IPhone5Scale = UnityEngine.Screen.width / (320f * scaleY);
-		float ScaleOfX = UnityEngine.Screen.width / 320f * (UnityEngine.Screen.width / 320f);
 		_leftOffset = (IPhone5Scale - 1) * -0.67f;
 		_isSniperBallMode = UnityEngine.PlayerPrefs.GetInt("IsSniperBallMode", 0) == 1;
 		_GameHeader = UnityEngine.GameObject.Find("GameHeader");
@@ -361,7 +360,7 @@ public class GameUIScript : MonoBehaviour
 				{"ignoretimescale", true}
 			});
 		}
-		UnityEngine.Time.timeScale = (float)timeScale;
+		UnityEngine.Time.timeScale = timeScale;
 		yield return new UnityEngine.WaitForSeconds(0.4f * UnityEngine.Time.timeScale);
 		_visibledPauseWindow = false;
 	}
@@ -643,14 +642,14 @@ public class GameUIScript : MonoBehaviour
 	public virtual void OnTopButton()
 	{
 		PlayMenuSE();
-		UnityEngine.Time.timeScale = (float)timeScale;
+		UnityEngine.Time.timeScale = timeScale;
 		StartCoroutine_Auto(LoadScene("01.Title", true));
 	}
 
 	public virtual void OnMenuButton()
 	{
 		PlayMenuSE();
-		UnityEngine.Time.timeScale = (float)timeScale;
+		UnityEngine.Time.timeScale = timeScale;
 		if (isScoreAttack)
 		{
 			StartCoroutine_Auto(LoadScene("03.ScoreAttack", true));
@@ -704,7 +703,7 @@ public class GameUIScript : MonoBehaviour
 	public virtual void OnRetryButton()
 	{
 		PlayMenuSE();
-		UnityEngine.Time.timeScale = (float)timeScale;
+		UnityEngine.Time.timeScale = timeScale;
 		if (_loading != null)
 		{
 			_loading.active = true;

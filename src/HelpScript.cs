@@ -30,41 +30,35 @@ public class HelpScript : MonoBehaviour {
 
         // Index 0 must stay the background: it is stretched to the whole screen instead of being
         // scaled like the rest.
-        GameObject[] button = new GameObject [4];
-        button[0] = GameObject.Find("GUI_background");
-        button[1] = GameObject.Find("GUI_title");
-        button[2] = GameObject.Find("GUI_titleLine");
-        button[3] = GameObject.Find("GUI_btnBack");
+        GameObject[] images = new GameObject [4];
+        images[0] = GameObject.Find("GUI_background");
+        images[1] = GameObject.Find("GUI_title");
+        images[2] = GameObject.Find("GUI_titleLine");
+        images[3] = GameObject.Find("GUI_btnBack");
         // âÊñ ÉXÉPÅ[Éãí≤êÆ
         for (int i=0; i<4; i++) {
             if (i == 0) {
-                int _value_width = Screen.width;
-                Rect _inset = button[i].GetComponent<GUITexture>().pixelInset;
-                _inset.width = _value_width;
-                button[i].GetComponent<GUITexture>().pixelInset = _inset;
-                int _value_height = Screen.height;
-                _inset = button[i].GetComponent<GUITexture>().pixelInset;
-                _inset.height = _value_height;
-                button[i].GetComponent<GUITexture>().pixelInset = _inset;
+                Rect inset = images[i].GetComponent<GUITexture>().pixelInset;
+                inset.width = Screen.width;
+                images[i].GetComponent<GUITexture>().pixelInset = inset;
+                inset = images[i].GetComponent<GUITexture>().pixelInset;
+                inset.height = Screen.height;
+                images[i].GetComponent<GUITexture>().pixelInset = inset;
             }else{
                 // Position and size are both multiplied, so a 100x40 button at (10,20) becomes
                 // 200x80 at (20,40) on a 1024-pixel screen.
-                float _value_x = button[i].GetComponent<GUITexture>().pixelInset.x * screenScale;
-                Rect _inset = button[i].GetComponent<GUITexture>().pixelInset;
-                _inset.x = _value_x;
-                button[i].GetComponent<GUITexture>().pixelInset = _inset;
-                float _value_y = button[i].GetComponent<GUITexture>().pixelInset.y * screenScale;
-                _inset = button[i].GetComponent<GUITexture>().pixelInset;
-                _inset.y = _value_y;
-                button[i].GetComponent<GUITexture>().pixelInset = _inset;
-                float _value_width2 = button[i].GetComponent<GUITexture>().pixelInset.width * screenScale;
-                _inset = button[i].GetComponent<GUITexture>().pixelInset;
-                _inset.width = _value_width2;
-                button[i].GetComponent<GUITexture>().pixelInset = _inset;
-                float _value_height2 = button[i].GetComponent<GUITexture>().pixelInset.height * screenScale;
-                _inset = button[i].GetComponent<GUITexture>().pixelInset;
-                _inset.height = _value_height2;
-                button[i].GetComponent<GUITexture>().pixelInset = _inset;
+                Rect inset = images[i].GetComponent<GUITexture>().pixelInset;
+                inset.x = inset.x * screenScale;
+                images[i].GetComponent<GUITexture>().pixelInset = inset;
+                inset = images[i].GetComponent<GUITexture>().pixelInset;
+                inset.y = inset.y * screenScale;
+                images[i].GetComponent<GUITexture>().pixelInset = inset;
+                inset = images[i].GetComponent<GUITexture>().pixelInset;
+                inset.width = inset.width * screenScale;
+                images[i].GetComponent<GUITexture>().pixelInset = inset;
+                inset = images[i].GetComponent<GUITexture>().pixelInset;
+                inset.height = inset.height * screenScale;
+                images[i].GetComponent<GUITexture>().pixelInset = inset;
             }
         }
 

@@ -127,68 +127,58 @@ public class InitGameScript : MonoBehaviour {
 
         GameObject title = GameObject.Find("GUI_defaultTitle");
         // âÊñ ÉXÉPÅ[Éãí≤êÆ
-        float screenScale2 = Screen.width / 288.0f; // 576.0f / 2
+        float screenScaleX = Screen.width / 288.0f; // 576.0f / 2
         GameObject loading, background, bgm, se;
         // The z values set draw order between GUI textures: loading at 10 lies above background at
         // 40 and title at 90.
-        int value_z = 90;
-        Vector3 _value_position = title.GetComponent<GUITexture>().transform.position;
-        _value_position.z = value_z;title.GetComponent<GUITexture>().transform.position = _value_position;
-        float _value_x = title.GetComponent<GUITexture>().pixelInset.x * screenScale2;
-        Rect _inset = title.GetComponent<GUITexture>().pixelInset;
-        _inset.x = _value_x;
-        title.GetComponent<GUITexture>().pixelInset = _inset;
-        float _value_y = title.GetComponent<GUITexture>().pixelInset.y * screenScale2;
-        _inset = title.GetComponent<GUITexture>().pixelInset;
-        _inset.y = _value_y;
-        title.GetComponent<GUITexture>().pixelInset = _inset;
-        float _value_width = title.GetComponent<GUITexture>().pixelInset.width * screenScale2;
-        _inset = title.GetComponent<GUITexture>().pixelInset;
-        _inset.width = _value_width;
-        title.GetComponent<GUITexture>().pixelInset = _inset;
-        float _value_height4 = title.GetComponent<GUITexture>().pixelInset.height * screenScale2;
-        _inset = title.GetComponent<GUITexture>().pixelInset;
-        _inset.height = _value_height4;
-        title.GetComponent<GUITexture>().pixelInset = _inset;
+        Vector3 position = title.GetComponent<GUITexture>().transform.position;
+        position.z = 90;
+        title.GetComponent<GUITexture>().transform.position = position;
+        Rect inset = title.GetComponent<GUITexture>().pixelInset;
+        inset.x = inset.x * screenScaleX;
+        title.GetComponent<GUITexture>().pixelInset = inset;
+        inset = title.GetComponent<GUITexture>().pixelInset;
+        inset.y = inset.y * screenScaleX;
+        title.GetComponent<GUITexture>().pixelInset = inset;
+        inset = title.GetComponent<GUITexture>().pixelInset;
+        inset.width = inset.width * screenScaleX;
+        title.GetComponent<GUITexture>().pixelInset = inset;
+        inset = title.GetComponent<GUITexture>().pixelInset;
+        inset.height = inset.height * screenScaleX;
+        title.GetComponent<GUITexture>().pixelInset = inset;
         Object.DontDestroyOnLoad(title);
         // ÉçiÉ
         loading = GameObject.Find("GUI_Loading");
-        int value_z2 = 10;
-        Vector3 _value_position2 = loading.GetComponent<GUITexture>().transform.position;
-_value_position2.z = value_z2;loading.GetComponent<GUITexture>().transform.position = _value_position2;
+        position = loading.GetComponent<GUITexture>().transform.position;
+        position.z = 10;
+        loading.GetComponent<GUITexture>().transform.position = position;
         // The loading overlay is stretched to cover the whole screen so fades hide everything.
-        int _value_width2 = Screen.width;
-        _inset = loading.GetComponent<GUITexture>().pixelInset;
-        _inset.width = _value_width2;
-        loading.GetComponent<GUITexture>().pixelInset = _inset;
-        int _value_height5 = Screen.height;
-        _inset = loading.GetComponent<GUITexture>().pixelInset;
-        _inset.height = _value_height5;
-        loading.GetComponent<GUITexture>().pixelInset = _inset;
+        inset = loading.GetComponent<GUITexture>().pixelInset;
+        inset.width = Screen.width;
+        loading.GetComponent<GUITexture>().pixelInset = inset;
+        inset = loading.GetComponent<GUITexture>().pixelInset;
+        inset.height = Screen.height;
+        loading.GetComponent<GUITexture>().pixelInset = inset;
         Object.DontDestroyOnLoad(loading);
         // îwåi
         background = GameObject.Find("background_loading");
-        int value_z4 = 40;
-        Vector3 _value_position4 = background.GetComponent<GUITexture>().transform.position;
-_value_position4.z = value_z4;background.GetComponent<GUITexture>().transform.position = _value_position4;
-        float _value_width4 = background.GetComponent<GUITexture>().pixelInset.width * screenScale;
-        _inset = background.GetComponent<GUITexture>().pixelInset;
-        _inset.width = _value_width4;
-        background.GetComponent<GUITexture>().pixelInset = _inset;
-        float _value_height6 = background.GetComponent<GUITexture>().pixelInset.height * screenScale;
-        _inset = background.GetComponent<GUITexture>().pixelInset;
-        _inset.height = _value_height6;
-        background.GetComponent<GUITexture>().pixelInset = _inset;
+        position = background.GetComponent<GUITexture>().transform.position;
+        position.z = 40;
+        background.GetComponent<GUITexture>().transform.position = position;
+        inset = background.GetComponent<GUITexture>().pixelInset;
+        inset.width = inset.width * screenScale;
+        background.GetComponent<GUITexture>().pixelInset = inset;
+        inset = background.GetComponent<GUITexture>().pixelInset;
+        inset.height = inset.height * screenScale;
+        background.GetComponent<GUITexture>().pixelInset = inset;
         // After scaling, the background is centred: e.g. a 600-wide image on an 800-wide screen
         // gets x = 100.
-        float _value_x2 = (Screen.width - background.GetComponent<GUITexture>().pixelInset.width) / 2;
-        _inset = background.GetComponent<GUITexture>().pixelInset;
-        _inset.x = _value_x2;
-        background.GetComponent<GUITexture>().pixelInset = _inset;
-        float _value_y3 = (Screen.height - background.GetComponent<GUITexture>().pixelInset.height) / 2;
-        _inset = background.GetComponent<GUITexture>().pixelInset;
-        _inset.y = _value_y3;
-        background.GetComponent<GUITexture>().pixelInset = _inset;
+        inset = background.GetComponent<GUITexture>().pixelInset;
+        inset.x = (Screen.width - background.GetComponent<GUITexture>().pixelInset.width) / 2;
+        background.GetComponent<GUITexture>().pixelInset = inset;
+        inset = background.GetComponent<GUITexture>().pixelInset;
+        inset.y = (Screen.height - background.GetComponent<GUITexture>().pixelInset.height) / 2;
+        background.GetComponent<GUITexture>().pixelInset = inset;
 
         bgm = GameObject.Find("BGM_Title");
         Object.DontDestroyOnLoad(bgm);

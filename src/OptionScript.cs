@@ -55,16 +55,16 @@ public class OptionScript : MonoBehaviour
 		}
 
 		// A missing key reads as 1, so sound starts enabled on first run.
-		_soundEnabled = PlayerPrefs.GetInt("SoundEnabled", 1) == 1 ? true : false;
-		_addonActivated = PlayerPrefs.GetInt("DisableAds") > 0 ? true : false;
+		_soundEnabled = PlayerPrefs.GetInt("SoundEnabled", 1) == 1;
+		_addonActivated = PlayerPrefs.GetInt("DisableAds") > 0;
 		// With no saved value the default is 2, the "Both" style.
 		var control = PlayerPrefs.GetInt("ControlType", 2);
 		for(int i = 0; i < 3; ++i) if( i == control ) _controlType[i] = true;
 
-		var controlObj = GameObject.Find("StoreKitObject");
-		if( controlObj != null )
+		var storeKitObj = GameObject.Find("StoreKitObject");
+		if( storeKitObj != null )
 		{
-			_StoreKit = (StoreKitScript)controlObj.GetComponent("StoreKitScript");
+			_StoreKit = (StoreKitScript)storeKitObj.GetComponent("StoreKitScript");
 			_StoreKit.SetCallBack(this.gameObject);
 			
 			// Only when payments are unavailable is a product list requested; ProductListReceived
@@ -91,31 +91,26 @@ public class OptionScript : MonoBehaviour
 				var sw = Screen.width;
 				// pixelInset returns a copy of the Rect, so each edit must be assigned back to
 				// take effect.
-				var newPos = texture_objs[i].GetComponent<GUITexture>().pixelInset;
-				newPos.width = sw;
-				texture_objs[i].GetComponent<GUITexture>().pixelInset = newPos;
-				var sh = Screen.height;
-				newPos = texture_objs[i].GetComponent<GUITexture>().pixelInset;
-				newPos.height = sh;
-				texture_objs[i].GetComponent<GUITexture>().pixelInset = newPos;
+				var inset = texture_objs[i].GetComponent<GUITexture>().pixelInset;
+				inset.width = sw;
+				texture_objs[i].GetComponent<GUITexture>().pixelInset = inset;
+				inset = texture_objs[i].GetComponent<GUITexture>().pixelInset;
+				inset.height = Screen.height;
+				texture_objs[i].GetComponent<GUITexture>().pixelInset = inset;
 			}else{
-				var x = (float)texture_objs[i].GetComponent<GUITexture>().pixelInset.x * ratio;
-				var newPos = texture_objs[i].GetComponent<GUITexture>().pixelInset;
-				newPos.x = x;
-				texture_objs[i].GetComponent<GUITexture>().pixelInset = newPos;
-				var y = (float)texture_objs[i].GetComponent<GUITexture>().pixelInset.y * ratio;
-				newPos = texture_objs[i].GetComponent<GUITexture>().pixelInset;
-				newPos.y = y;
-				texture_objs[i].GetComponent<GUITexture>().pixelInset = newPos;
+				var inset = texture_objs[i].GetComponent<GUITexture>().pixelInset;
+				inset.x = inset.x * ratio;
+				texture_objs[i].GetComponent<GUITexture>().pixelInset = inset;
+				inset = texture_objs[i].GetComponent<GUITexture>().pixelInset;
+				inset.y = inset.y * ratio;
+				texture_objs[i].GetComponent<GUITexture>().pixelInset = inset;
 				
-				var w = (float)texture_objs[i].GetComponent<GUITexture>().pixelInset.width * ratio;
-				newPos = texture_objs[i].GetComponent<GUITexture>().pixelInset;
-				newPos.width = w;
-				texture_objs[i].GetComponent<GUITexture>().pixelInset = newPos;
-				var h = (float)texture_objs[i].GetComponent<GUITexture>().pixelInset.height * ratio;
-				newPos = texture_objs[i].GetComponent<GUITexture>().pixelInset;
-				newPos.height = h;
-				texture_objs[i].GetComponent<GUITexture>().pixelInset = newPos;
+				inset = texture_objs[i].GetComponent<GUITexture>().pixelInset;
+				inset.width = inset.width * ratio;
+				texture_objs[i].GetComponent<GUITexture>().pixelInset = inset;
+				inset = texture_objs[i].GetComponent<GUITexture>().pixelInset;
+				inset.height = inset.height * ratio;
+				texture_objs[i].GetComponent<GUITexture>().pixelInset = inset;
 			}
 		}
 		
@@ -138,11 +133,11 @@ public class OptionScript : MonoBehaviour
 			{
 				if( _button[i].GetComponent<GUITexture>().HitTest(mPos) )
 				{
-					var controlObj = GameObject.Find("SE_Menu");
+					var se = GameObject.Find("SE_Menu");
 					// The click sound reads the saved preference, so it follows a toggle change
 					// made earlier on this screen.
-					if( controlObj != null && PlayerPrefs.GetInt("SoundEnabled", 1) == 1 )
-						controlObj.GetComponent<AudioSource>().Play();
+					if( se != null && PlayerPrefs.GetInt("SoundEnabled", 1) == 1 )
+						se.GetComponent<AudioSource>().Play();
 					
 					_selectedButton = i;
 					iTween.ColorTo(_button[i], new Hashtable { { "r", 0.2f }, { "g", 0.2f }, { "b", 0.2f }, { "time", 0.1f * Time.timeScale } });

@@ -50,12 +50,12 @@ public class OptionScriptNGUI : MonoBehaviour
 		}
 
 
-		_soundEnabled = PlayerPrefs.GetInt("SoundEnabled", 1) == 1 ? true : false;
+		_soundEnabled = PlayerPrefs.GetInt("SoundEnabled", 1) == 1;
 		// This value indexes _ctrlTypeChkBox in Awake, so a stored value outside 0 to 2 throws
 		// there.
 		_controlType = PlayerPrefs.GetInt("ControlType", 2);
-		_notificationEnabled = PlayerPrefs.GetInt("NotificationEnabled", 1) == 1 ? true : false;
-		_addonActivated = PlayerPrefs.GetInt("DisableAds") > 0 ? true : false;
+		_notificationEnabled = PlayerPrefs.GetInt("NotificationEnabled", 1) == 1;
+		_addonActivated = PlayerPrefs.GetInt("DisableAds") > 0;
 
 
 		var texture_objs = new GameObject[5];
@@ -68,32 +68,26 @@ public class OptionScriptNGUI : MonoBehaviour
 		{
 			if( i == 0)
 			{
-				var sw = Screen.width;
-				var newPos = texture_objs[i].GetComponent<GUITexture>().pixelInset;
-				newPos.width = sw;
-				texture_objs[i].GetComponent<GUITexture>().pixelInset = newPos;
-				var sh = Screen.height;
-				newPos = texture_objs[i].GetComponent<GUITexture>().pixelInset;
-				newPos.height = sh;
-				texture_objs[i].GetComponent<GUITexture>().pixelInset = newPos;
+				var inset = texture_objs[i].GetComponent<GUITexture>().pixelInset;
+				inset.width = Screen.width;
+				texture_objs[i].GetComponent<GUITexture>().pixelInset = inset;
+				inset = texture_objs[i].GetComponent<GUITexture>().pixelInset;
+				inset.height = Screen.height;
+				texture_objs[i].GetComponent<GUITexture>().pixelInset = inset;
 			}else{
-				var x = (float)texture_objs[i].GetComponent<GUITexture>().pixelInset.x * ratio;
-				var newPos = texture_objs[i].GetComponent<GUITexture>().pixelInset;
-				newPos.x = x;
-				texture_objs[i].GetComponent<GUITexture>().pixelInset = newPos;
-				var y = (float)texture_objs[i].GetComponent<GUITexture>().pixelInset.y * ratio;
-				newPos = texture_objs[i].GetComponent<GUITexture>().pixelInset;
-				newPos.y = y;
-				texture_objs[i].GetComponent<GUITexture>().pixelInset = newPos;
+				var inset = texture_objs[i].GetComponent<GUITexture>().pixelInset;
+				inset.x = inset.x * ratio;
+				texture_objs[i].GetComponent<GUITexture>().pixelInset = inset;
+				inset = texture_objs[i].GetComponent<GUITexture>().pixelInset;
+				inset.y = inset.y * ratio;
+				texture_objs[i].GetComponent<GUITexture>().pixelInset = inset;
 				
-				var w = (float)texture_objs[i].GetComponent<GUITexture>().pixelInset.width * ratio;
-				newPos = texture_objs[i].GetComponent<GUITexture>().pixelInset;
-				newPos.width = w;
-				texture_objs[i].GetComponent<GUITexture>().pixelInset = newPos;
-				var h = (float)texture_objs[i].GetComponent<GUITexture>().pixelInset.height * ratio;
-				newPos = texture_objs[i].GetComponent<GUITexture>().pixelInset;
-				newPos.height = h;
-				texture_objs[i].GetComponent<GUITexture>().pixelInset = newPos;
+				inset = texture_objs[i].GetComponent<GUITexture>().pixelInset;
+				inset.width = inset.width * ratio;
+				texture_objs[i].GetComponent<GUITexture>().pixelInset = inset;
+				inset = texture_objs[i].GetComponent<GUITexture>().pixelInset;
+				inset.height = inset.height * ratio;
+				texture_objs[i].GetComponent<GUITexture>().pixelInset = inset;
 			}
 		}
 		
@@ -128,10 +122,10 @@ public class OptionScriptNGUI : MonoBehaviour
 		_addonObjects[1].SetActiveRecursively(true);
 		_addonObjects[3].SetActiveRecursively(true);
 
-		var controlObj = GameObject.Find("StoreKitObject");
-		if( controlObj != null )
+		var storeKitObj = GameObject.Find("StoreKitObject");
+		if( storeKitObj != null )
 		{
-			_StoreKit = (StoreKitScript)controlObj.GetComponent("StoreKitScript");
+			_StoreKit = (StoreKitScript)storeKitObj.GetComponent("StoreKitScript");
 			_StoreKit.SetCallBack(this.gameObject);
 		}
 		
@@ -149,9 +143,9 @@ public class OptionScriptNGUI : MonoBehaviour
 				else
 					_StoreKit.RequestProductList();						
 		}
-		var mainCamera = GameObject.Find("2D Camera");
+		var guiCamera = GameObject.Find("2D Camera");
 		// The GUI camera is set to depth 0 on entry and lowered to -2 on leaving.
-		mainCamera.GetComponent<Camera>().depth = 0;
+		guiCamera.GetComponent<Camera>().depth = 0;
 	}	
 	public void Update ()
 	{
@@ -167,9 +161,9 @@ public class OptionScriptNGUI : MonoBehaviour
 			{
 				if( _button[i].GetComponent<GUITexture>().HitTest(mPos) )
 				{
-					var controlObj = GameObject.Find("SE_Menu");
-					if( controlObj != null && PlayerPrefs.GetInt("SoundEnabled", 1) == 1 )
-						controlObj.GetComponent<AudioSource>().Play();
+					var se = GameObject.Find("SE_Menu");
+					if( se != null && PlayerPrefs.GetInt("SoundEnabled", 1) == 1 )
+						se.GetComponent<AudioSource>().Play();
 					
 					_selectedButton = i;
 					iTween.ColorTo(_button[i], new Hashtable { { "r", 0.2f }, { "g", 0.2f }, { "b", 0.2f }, { "time", 0.1f * Time.timeScale } });
@@ -184,8 +178,8 @@ public class OptionScriptNGUI : MonoBehaviour
 			if( _selectedButton == 0 )
 			{
 				StartCoroutine(LoadScene("01.Title", true));
-				var mainCamera = GameObject.Find("2D Camera");
-				mainCamera.GetComponent<Camera>().depth = -2;
+				var guiCamera = GameObject.Find("2D Camera");
+				guiCamera.GetComponent<Camera>().depth = -2;
 			}
 			_selectedButton = -1;
 		}

@@ -42,7 +42,7 @@ public class StageSelectScript : MonoBehaviour
 		}
 
 		var bgm = GameObject.Find("BGM_Title");
-		if (bgm != null && !(bool)bgm.GetComponent<AudioSource>().isPlaying && PlayerPrefs.GetInt("SoundEnabled",1) == 1) 
+		if (bgm != null && !bgm.GetComponent<AudioSource>().isPlaying && PlayerPrefs.GetInt("SoundEnabled",1) == 1) 
 		{
 			bgm.GetComponent<AudioSource>().Play();				
 		}		
@@ -83,10 +83,9 @@ public class StageSelectScript : MonoBehaviour
 
 		_button[0] = GameObject.Find("GUI_btnBack");
 		_button[1] = GameObject.Find("GUI_btnUnlock");
-		var btnPosX = 1.5f;
-		var v = _button[1].transform.position;
-		v.x = btnPosX;
-		_button[1].transform.position = v;
+		var unlockPos = _button[1].transform.position;
+		unlockPos.x = 1.5f;
+		_button[1].transform.position = unlockPos;
 
 		for(var i = 0; i < 52; i++)
 		{			
@@ -105,25 +104,18 @@ public class StageSelectScript : MonoBehaviour
 				else if(stageNo == InitGameScript.unlockedSceneCnt && PlayerPrefs.GetInt("DisableAds")==0) btnState = 3;
 				else btnState = 1;
 				_button[i] = (GameObject) Instantiate(buttonPrefab[btnState],Vector3.zero,buttonPrefab[0].transform.rotation);
-				var vz = -1.0f;
-				var v2 = _button[i].GetComponent<GUITexture>().transform.position;
-				v2.x = vz;
-				_button[i].GetComponent<GUITexture>().transform.position = v2;
+				var pos = _button[i].GetComponent<GUITexture>().transform.position;
+				pos.x = -1.0f;
+				_button[i].GetComponent<GUITexture>().transform.position = pos;
 				// Each page is two rows of five, with column index btnType%5-2 (-2..2) spaced 56
 				// units apart. For example, at scale 2, column 0 sits at width/2 + (-112 - w/2)*2.
-				var xx = Screen.width/2 + ((btnType%5 - 2) * 56 - _button[i].GetComponent<GUITexture>().pixelInset.width/2) *_screenScale;
 				var inset = _button[i].GetComponent<GUITexture>().pixelInset;
-				inset.x = xx;
+				inset.x = Screen.width/2 + ((btnType%5 - 2) * 56 - _button[i].GetComponent<GUITexture>().pixelInset.width/2) *_screenScale;
 				// Stages 0-4 of a page go on the upper row at 180, and stages 5-9 on the lower row
 				// at 130.
-				var yy = btnType < 5 ? 180 : 130;
-				inset.y = yy;
-				var ww2 = inset.y * _screenScale;
-				inset.y = ww2;
-				var ww = inset.width * _screenScale;
-				inset.width = ww;
-				var hh = inset.height * _screenScale;
-				inset.height = hh;
+				inset.y = (btnType < 5 ? 180 : 130) * _screenScale;
+				inset.width = inset.width * _screenScale;
+				inset.height = inset.height * _screenScale;
 				_button[i].GetComponent<GUITexture>().pixelInset = inset;
 			}
 		}
@@ -177,7 +169,7 @@ public class StageSelectScript : MonoBehaviour
 		// The page is saved so it is restored on the next visit.
 		if (_swipeControl.currentValue != _selectedSceneNo)
 		{
-			var isNextStage = _swipeControl.currentValue > _selectedSceneNo ? true : false;
+			var isNextStage = _swipeControl.currentValue > _selectedSceneNo;
 			StartCoroutine(HideStartButton(_selectedSceneNo, isNextStage));
 			StartCoroutine(ShowStartButton(_swipeControl.currentValue, isNextStage));
 			_selectedSceneNo = _swipeControl.currentValue;
@@ -315,10 +307,10 @@ public class StageSelectScript : MonoBehaviour
 			if(swipe!=null)
 			{
 				var imgDisplay = (ImageDisplay)swipe.GetComponent("ImageDisplay");
-				var next2 = InitGameScript.unlockedSceneCnt/10;
+				var page = InitGameScript.unlockedSceneCnt/10;
 				// Page images exist only for pages 0-4. Unlocking the 50th stage yields page 5,
 				// which is skipped.
-				if(next2 < 5) imgDisplay.img[next2] = imageTexture[next2];
+				if(page < 5) imgDisplay.img[page] = imageTexture[page];
 			}
 			// Unlock is hidden when the next locked stage is on another page or when nothing is
 			// left to unlock.
@@ -340,8 +332,8 @@ public class StageSelectScript : MonoBehaviour
 		if(isFadein)
 		{
 			iTween.FadeTo(_loading, new Hash {{"alpha",1.0f},{"time",0.5f * Time.timeScale}});
-			var objects = GameObject.Find("SwipeControlJS");
-			objects.active = false;
+			var swipe = GameObject.Find("SwipeControlJS");
+			swipe.active = false;
 			// The wait matches the 0.5 fade, so the scene changes once the loading cover is
 			// opaque.
 			yield return new WaitForSeconds(0.5f * Time.timeScale);

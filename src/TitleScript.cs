@@ -25,8 +25,8 @@ public class TitleScript : MonoBehaviour
 	public virtual void Awake()
 	{
 		// Adjust display size when the aspect is not 9:16
-		float yScale = (float)Screen.height/512.0f;
-		float xScale = (float)Screen.width/288.0f;
+		float yScale = Screen.height/512.0f;
+		float xScale = Screen.width/288.0f;
 		GameObject titleMask = GameObject.Find("GUI_defaultTitle");
 		if (titleMask != null) {
 			_loading = GameObject.Find("GUI_Loading");
@@ -84,16 +84,16 @@ public class TitleScript : MonoBehaviour
 			   bgm.GetComponent<AudioSource>().Play();
 		// 背景
 		GameObject bg = GameObject.Find("GUI_background");
-		float aspect = (float)Screen.height / (float)Screen.width;
+		float aspect = (float)Screen.height / Screen.width;
 		float aspectIpadRetina = 1.5058824f;
 		// Screens taller than 1.5058824 height/width scale the background by height over 512,
 		// others by width over 340, so the background covers the wider axis.
-		float xScale2 = (aspect <= aspectIpadRetina) ? ((float)Screen.width / 340.0f) : ((float)Screen.height / 512.0f);
+		float bgScale = (aspect <= aspectIpadRetina) ? (Screen.width / 340.0f) : (Screen.height / 512.0f);
 		Rect bgInset = bg.GetComponent<GUITexture>().pixelInset;
-		bgInset.x = bgInset.x * xScale2;
-		bgInset.y = bgInset.y * xScale2;
-		bgInset.width = bgInset.width * xScale2;
-		bgInset.height = bgInset.height * xScale2;
+		bgInset.x = bgInset.x * bgScale;
+		bgInset.y = bgInset.y * bgScale;
+		bgInset.width = bgInset.width * bgScale;
+		bgInset.height = bgInset.height * bgScale;
 		bg.GetComponent<GUITexture>().pixelInset = bgInset;
 		// ロゴ
 		GameObject[] title = new GameObject[3];

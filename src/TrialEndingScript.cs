@@ -27,7 +27,7 @@ public class TrialEndingScript : MonoBehaviour {
 				{"alpha", 1f},
 			});
 			iTween.FadeTo(_loading, new Hashtable{
-				{"alpha", (float) 0},
+				{"alpha", 0f},
 				{"time", 0.5f * Time.timeScale},
 			});
 		}
@@ -41,36 +41,30 @@ public class TrialEndingScript : MonoBehaviour {
 			// The background is stretched to cover the whole screen instead of being scaled by the
 			// ratio.
 			if(i == 0) {
-				int width = Screen.width;
 				Rect tmpRect = objects[i].GetComponent<GUITexture>().pixelInset;
-				tmpRect.width = width;
+				tmpRect.width = Screen.width;
 				objects[i].GetComponent<GUITexture>().pixelInset = tmpRect;
 
-				int height = Screen.height;
 				tmpRect = objects[i].GetComponent<GUITexture>().pixelInset;
-				tmpRect.height = height;
+				tmpRect.height = Screen.height;
 				objects[i].GetComponent<GUITexture>().pixelInset = tmpRect;
 			} else {
 				// Each inset field is read and written back one at a time because pixelInset
 				// returns a copy of the Rect.
-				float x = objects[i].GetComponent<GUITexture>().pixelInset.x * ratio;
 				Rect tmpRect = objects[i].GetComponent<GUITexture>().pixelInset;
-				tmpRect.x = x;
+				tmpRect.x = tmpRect.x * ratio;
 				objects[i].GetComponent<GUITexture>().pixelInset = tmpRect;
 
-				float y = objects[i].GetComponent<GUITexture>().pixelInset.y * ratio;
 				tmpRect = objects[i].GetComponent<GUITexture>().pixelInset;
-				tmpRect.y = y;
+				tmpRect.y = tmpRect.y * ratio;
 				objects[i].GetComponent<GUITexture>().pixelInset = tmpRect;
 
-				float width = objects[i].GetComponent<GUITexture>().pixelInset.width * ratio;
 				tmpRect = objects[i].GetComponent<GUITexture>().pixelInset;
-				tmpRect.width = width;
+				tmpRect.width = tmpRect.width * ratio;
 				objects[i].GetComponent<GUITexture>().pixelInset = tmpRect;
 
-				float height = objects[i].GetComponent<GUITexture>().pixelInset.height * ratio;
 				tmpRect = objects[i].GetComponent<GUITexture>().pixelInset;
-				tmpRect.height = height;
+				tmpRect.height = tmpRect.height * ratio;
 				objects[i].GetComponent<GUITexture>().pixelInset = tmpRect;
 			}
 		}
@@ -94,9 +88,9 @@ public class TrialEndingScript : MonoBehaviour {
 					_selectedButton = i;
 					// Darkens the pressed button; the release tween below brings it back to 0.5.
 					iTween.ColorTo(_button[i], new Hashtable{
-						{"r", (float) 0.2},
-						{"g", (float) 0.2},
-						{"b", (float) 0.2},
+						{"r", 0.2f},
+						{"g", 0.2f},
+						{"b", 0.2f},
 						{"time", 0.1f * Time.timeScale},
 					});
 					break;
@@ -104,9 +98,9 @@ public class TrialEndingScript : MonoBehaviour {
 			}
 		} else if(Input.GetMouseButtonUp(0) && _selectedButton >= 0) {
 			iTween.ColorTo(_button[_selectedButton], new Hashtable{
-				{"r", (float) 0.5},
-				{"g", (float) 0.5},
-				{"b", (float) 0.5},
+				{"r", 0.5f},
+				{"g", 0.5f},
+				{"b", 0.5f},
 				{"time", 0.3f * Time.timeScale},
 			});
 			
