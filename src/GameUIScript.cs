@@ -672,7 +672,7 @@ public class GameUIScript : MonoBehaviour
 		{
 			long ticks = Convert.ToInt64(dateString);
 			long now = DateTime.Now.Ticks;
-			long diff = (now - ticks) / 10000000L;
+			long diff = (now - ticks) / TimeSpan.TicksPerSecond;
 			long remain = 86400L - diff;
 			if (remain > 0L)
 			{

@@ -239,7 +239,7 @@ public class TitleScript : MonoBehaviour
 			}
 			// Ticks are 100-nanosecond units, so dividing by 10,000,000 gives seconds; an empty
 			// stored value counts as zero and always yields a huge span.
-			long timeSpan = (nowDateTime - lastDateTime) / 10000000;
+			long timeSpan = (nowDateTime - lastDateTime) / TimeSpan.TicksPerSecond;
 			// The timestamp resets only after at least 600 seconds and 5 launches, e.g. launch
 			// count 5 with 700 seconds elapsed resets the count to 0, then stores 1.
 			if(timeSpan >= 600 && launchCnt >= 5){
