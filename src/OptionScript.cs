@@ -88,11 +88,10 @@ public class OptionScript : MonoBehaviour
 		{
 			if( i == 0)
 			{
-				var sw = Screen.width;
 				// pixelInset returns a copy of the Rect, so each edit must be assigned back to
 				// take effect.
 				var inset = texture_objs[i].GetComponent<GUITexture>().pixelInset;
-				inset.width = sw;
+				inset.width = Screen.width;
 				texture_objs[i].GetComponent<GUITexture>().pixelInset = inset;
 				inset = texture_objs[i].GetComponent<GUITexture>().pixelInset;
 				inset.height = Screen.height;
