@@ -133,24 +133,20 @@ public class GUI_ScoreScript : MonoBehaviour {
             // A Rect is a value type, so each field is read, changed on a copy and written back. X
             // and Y scale by screen height. Width and height both scale by screen width, which
             // keeps each texture's shape.
-            float tmpX = scoreObjects[i].GetComponent<GUITexture>().pixelInset.x * _screenScale;
             inset = scoreObjects[i].GetComponent<GUITexture>().pixelInset;
-            inset.x = tmpX;
+            inset.x = inset.x * _screenScale;
             scoreObjects[i].GetComponent<GUITexture>().pixelInset = inset;
 
-            float tmpY = scoreObjects[i].GetComponent<GUITexture>().pixelInset.y * _screenScale;
             inset = scoreObjects[i].GetComponent<GUITexture>().pixelInset;
-            inset.y = tmpY;
+            inset.y = inset.y * _screenScale;
             scoreObjects[i].GetComponent<GUITexture>().pixelInset = inset;
 
-            float tmpWidth = scoreObjects[i].GetComponent<GUITexture>().pixelInset.width * _screenScaleX;
             inset = scoreObjects[i].GetComponent<GUITexture>().pixelInset;
-            inset.width = tmpWidth;
+            inset.width = inset.width * _screenScaleX;
             scoreObjects[i].GetComponent<GUITexture>().pixelInset = inset;
 
-            float tmpHeight = scoreObjects[i].GetComponent<GUITexture>().pixelInset.height * _screenScaleX;
             inset = scoreObjects[i].GetComponent<GUITexture>().pixelInset;
-            inset.height = tmpHeight;
+            inset.height = inset.height * _screenScaleX;
             scoreObjects[i].GetComponent<GUITexture>().pixelInset = inset;
         }
 
@@ -170,24 +166,20 @@ public class GUI_ScoreScript : MonoBehaviour {
         _pauseObjects[0] = GameObject.Find("GUI_btnPause");
         // The pause button stays anchored by its own offset, scaled like the HUD labels. It is not
         // centred like the window parts below.
-        float tmpX = _pauseObjects[0].GetComponent<GUITexture>().pixelInset.x * _screenScale;
         inset = _pauseObjects[0].GetComponent<GUITexture>().pixelInset;
-        inset.x = tmpX;
+        inset.x = inset.x * _screenScale;
         _pauseObjects[0].GetComponent<GUITexture>().pixelInset = inset;
         
-        float tmpY = _pauseObjects[0].GetComponent<GUITexture>().pixelInset.y * _screenScale;
         inset = _pauseObjects[0].GetComponent<GUITexture>().pixelInset;
-        inset.y = tmpY;
+        inset.y = inset.y * _screenScale;
         _pauseObjects[0].GetComponent<GUITexture>().pixelInset = inset;
 
-        float tmpWidth = _pauseObjects[0].GetComponent<GUITexture>().pixelInset.width * _screenScaleX;
         inset = _pauseObjects[0].GetComponent<GUITexture>().pixelInset;
-        inset.width = tmpWidth;
+        inset.width = inset.width * _screenScaleX;
         _pauseObjects[0].GetComponent<GUITexture>().pixelInset = inset;
 
-        float tmpHeight = _pauseObjects[0].GetComponent<GUITexture>().pixelInset.height * _screenScaleX;
         inset = _pauseObjects[0].GetComponent<GUITexture>().pixelInset;
-        inset.height = tmpHeight;
+        inset.height = inset.height * _screenScaleX;
         _pauseObjects[0].GetComponent<GUITexture>().pixelInset = inset;
 
         _pauseObjects[1] = GameObject.Find("GUI_btnPauseClose");
@@ -198,25 +190,20 @@ public class GUI_ScoreScript : MonoBehaviour {
             // Window parts are authored against a 320-wide centre of 160 and re-centred on the
             // real screen. For example, x=40 with scale 2 on a 640-wide screen gives 320 -
             // (160-40)*2 = 80. Screen.width/2 is integer division.
-            tmpX = (160 - _pauseObjects[i].GetComponent<GUITexture>().pixelInset.x)*_screenScale;
-            float newX = Screen.width/2 - tmpX;
             inset = _pauseObjects[i].GetComponent<GUITexture>().pixelInset;
-            inset.x = newX;
+            inset.x = Screen.width/2 - (160 - inset.x)*_screenScale;
             _pauseObjects[i].GetComponent<GUITexture>().pixelInset = inset;
 
-            float tmpY2 = _pauseObjects[i].GetComponent<GUITexture>().pixelInset.y * _screenScale;
             inset = _pauseObjects[i].GetComponent<GUITexture>().pixelInset;
-            inset.y = tmpY2;
+            inset.y = inset.y * _screenScale;
             _pauseObjects[i].GetComponent<GUITexture>().pixelInset = inset;
 
-            tmpWidth = _pauseObjects[i].GetComponent<GUITexture>().pixelInset.width * _screenScaleX;
             inset = _pauseObjects[i].GetComponent<GUITexture>().pixelInset;
-            inset.width = tmpWidth;
+            inset.width = inset.width * _screenScaleX;
             _pauseObjects[i].GetComponent<GUITexture>().pixelInset = inset;
 
-            tmpHeight = _pauseObjects[i].GetComponent<GUITexture>().pixelInset.height * _screenScaleX;
             inset = _pauseObjects[i].GetComponent<GUITexture>().pixelInset;
-            inset.height = tmpHeight;
+            inset.height = inset.height * _screenScaleX;
             _pauseObjects[i].GetComponent<GUITexture>().pixelInset = inset;
 
             // The window parts start hidden. ShowPauseWindow activates them.
@@ -239,47 +226,37 @@ public class GUI_ScoreScript : MonoBehaviour {
         _resultObjects[11] = GameObject.Find("GUI_txtScore");
         _resultObjects[12] = GameObject.Find("GUI_lblResultNewHiScore");
 
-        float tmpX, newX;
-
         for(int i=0;i < 13;++i) {
             // Result entries are either textures or text. Text has no size to scale, so only its
             // offset moves.
             if(_resultObjects[i].GetComponent<GUITexture>() != null) {
                 Rect inset;
 
-                tmpX = (160 - _resultObjects[i].GetComponent<GUITexture>().pixelInset.x)*_screenScale;
-                newX = Screen.width/2 - tmpX;
                 inset = _resultObjects[i].GetComponent<GUITexture>().pixelInset;
-                inset.x = newX;
+                inset.x = Screen.width/2 - (160 - inset.x)*_screenScale;
                 _resultObjects[i].GetComponent<GUITexture>().pixelInset = inset;
 
-                var tmpY = _resultObjects[i].GetComponent<GUITexture>().pixelInset.y * _screenScale;
                 inset = _resultObjects[i].GetComponent<GUITexture>().pixelInset;
-                inset.y = tmpY;
+                inset.y = inset.y * _screenScale;
                 _resultObjects[i].GetComponent<GUITexture>().pixelInset = inset;
 
-                var tmpWidth = _resultObjects[i].GetComponent<GUITexture>().pixelInset.width * _screenScaleX;
                 inset = _resultObjects[i].GetComponent<GUITexture>().pixelInset;
-                inset.width = tmpWidth;
+                inset.width = inset.width * _screenScaleX;
                 _resultObjects[i].GetComponent<GUITexture>().pixelInset = inset;
 
-                var tmpHeight = _resultObjects[i].GetComponent<GUITexture>().pixelInset.height * _screenScaleX;
                 inset = _resultObjects[i].GetComponent<GUITexture>().pixelInset;
-                inset.height = tmpHeight;
+                inset.height = inset.height * _screenScaleX;
                 _resultObjects[i].GetComponent<GUITexture>().pixelInset = inset;
             }
             else if(_resultObjects[i].GetComponent<GUIText>() != null) {
                 Vector2 offset;
 
-                tmpX = (160 - _resultObjects[i].GetComponent<GUIText>().pixelOffset.x)*_screenScale;
-                newX = Screen.width/2 - tmpX;
                 offset = _resultObjects[i].GetComponent<GUIText>().pixelOffset;
-                offset.x = newX;
+                offset.x = Screen.width/2 - (160 - offset.x)*_screenScale;
                 _resultObjects[i].GetComponent<GUIText>().pixelOffset = offset;
 
-                var tmpY = _resultObjects[i].GetComponent<GUIText>().pixelOffset.y * _screenScale;
                 offset = _resultObjects[i].GetComponent<GUIText>().pixelOffset;
-                offset.y = tmpY;
+                offset.y = offset.y * _screenScale;
                 _resultObjects[i].GetComponent<GUIText>().pixelOffset = offset;
 
                 // At about 1.8x the reference height or more, the text switches to the larger
@@ -320,24 +297,20 @@ public class GUI_ScoreScript : MonoBehaviour {
         GameObject prefab1 = (GameObject)Instantiate(startLabelPrefab[0], Vector3.zero, startLabelPrefab[0].transform.rotation);
         Rect inset;
 
-        float tmpX1 = prefab1.GetComponent<GUITexture>().pixelInset.x * _screenScale;
         inset = prefab1.GetComponent<GUITexture>().pixelInset;
-        inset.x = tmpX1;
+        inset.x = inset.x * _screenScale;
         prefab1.GetComponent<GUITexture>().pixelInset = inset;
         
-        float tmpY1 = prefab1.GetComponent<GUITexture>().pixelInset.y * _screenScale;
         inset = prefab1.GetComponent<GUITexture>().pixelInset;
-        inset.y = tmpY1;
+        inset.y = inset.y * _screenScale;
         prefab1.GetComponent<GUITexture>().pixelInset = inset;
 
-        float tmpWidth1 = prefab1.GetComponent<GUITexture>().pixelInset.width * _screenScaleX;
         inset = prefab1.GetComponent<GUITexture>().pixelInset;
-        inset.width = tmpWidth1;
+        inset.width = inset.width * _screenScaleX;
         prefab1.GetComponent<GUITexture>().pixelInset = inset;
 
-        float tmpHeight1 = prefab1.GetComponent<GUITexture>().pixelInset.height * _screenScaleX;
         inset = prefab1.GetComponent<GUITexture>().pixelInset;
-        inset.height = tmpHeight1;
+        inset.height = inset.height * _screenScaleX;
         prefab1.GetComponent<GUITexture>().pixelInset = inset;
 
         // Each start label slides in from off the left edge to the centre, holds for about a
@@ -349,24 +322,20 @@ public class GUI_ScoreScript : MonoBehaviour {
 
         GameObject prefab2 = (GameObject)Instantiate(startLabelPrefab[1], Vector3.zero, startLabelPrefab[1].transform.rotation);
 
-        float tmpX2 = prefab2.GetComponent<GUITexture>().pixelInset.x * _screenScale;
         inset = prefab2.GetComponent<GUITexture>().pixelInset;
-        inset.x = tmpX2;
+        inset.x = inset.x * _screenScale;
         prefab2.GetComponent<GUITexture>().pixelInset = inset;
         
-        float tmpY2 = prefab2.GetComponent<GUITexture>().pixelInset.y * _screenScale;
         inset = prefab2.GetComponent<GUITexture>().pixelInset;
-        inset.y = tmpY2;
+        inset.y = inset.y * _screenScale;
         prefab2.GetComponent<GUITexture>().pixelInset = inset;
 
-        float tmpWidth2 = prefab2.GetComponent<GUITexture>().pixelInset.width * _screenScaleX;
         inset = prefab2.GetComponent<GUITexture>().pixelInset;
-        inset.width = tmpWidth2;
+        inset.width = inset.width * _screenScaleX;
         prefab2.GetComponent<GUITexture>().pixelInset = inset;
 
-        float tmpHeight2 = prefab2.GetComponent<GUITexture>().pixelInset.height * _screenScaleX;
         inset = prefab2.GetComponent<GUITexture>().pixelInset;
-        inset.height = tmpHeight2;
+        inset.height = inset.height * _screenScaleX;
         prefab2.GetComponent<GUITexture>().pixelInset = inset;
 
         iTween.MoveFrom(prefab2, iTween.Hash("x", -0.2f));
@@ -395,18 +364,16 @@ public class GUI_ScoreScript : MonoBehaviour {
         // it would never move.
         Time.timeScale = 0.0f;
 
-        var beginX = 0;
         Vector3 position = _pauseObjects[0].transform.position;
-        position.x = beginX;
+        position.x = 0;
         _pauseObjects[0].transform.position = position;
         // The pause button slides out of view while the window slides in from the left.
         iTween.MoveTo(_pauseObjects[0], iTween.Hash("x", -0.14f, "time", 0.3f, "ignoretimescale", true));
 
         for(var i=1;i < 5;++i) {
             _pauseObjects[i].active = true;
-            var beginX2 = -1.0f;
             position = _pauseObjects[i].transform.position;
-            position.x = beginX2;
+            position.x = -1.0f;
             _pauseObjects[i].transform.position = position;
             iTween.MoveTo(_pauseObjects[i], iTween.Hash("x", 0f, "time", 0.3f, "ignoretimescale", true));
         }
@@ -417,17 +384,15 @@ public class GUI_ScoreScript : MonoBehaviour {
 
         // After the result window has started, the pause button is not brought back.
         if(!_isGameFinished) {
-            var beginX = -0.14f;
             position = _pauseObjects[0].transform.position;
-            position.x = beginX;
+            position.x = -0.14f;
             _pauseObjects[0].transform.position = position;
             iTween.MoveTo(_pauseObjects[0], iTween.Hash("x", 0f, "time", 0.3f, "ignoretimescale", true));
         }
 
         for(var i=1;i < 5;++i) {
-            var beginX2 = 0;
             position = _pauseObjects[i].transform.position;
-            position.x = beginX2;
+            position.x = 0;
             _pauseObjects[i].transform.position = position;
             iTween.MoveTo(_pauseObjects[i], iTween.Hash("x", -1f, "time", 0.3f, "ignoretimescale", true));
         }
@@ -677,25 +642,21 @@ public class GUI_ScoreScript : MonoBehaviour {
         Rect inset;
 
         // The effect is sized first so its width and height can be used to centre it on the point.
-        var tmpWidth = prefab.GetComponent<GUITexture>().pixelInset.width * _screenScaleX;
         inset = prefab.GetComponent<GUITexture>().pixelInset;
-        inset.width = tmpWidth;
+        inset.width = inset.width * _screenScaleX;
         prefab.GetComponent<GUITexture>().pixelInset = inset;
 
-        var tmpHeight = prefab.GetComponent<GUITexture>().pixelInset.height * _screenScaleX;
         inset = prefab.GetComponent<GUITexture>().pixelInset;
-        inset.height = tmpHeight;
+        inset.height = inset.height * _screenScaleX;
         prefab.GetComponent<GUITexture>().pixelInset = inset;
 
-        var newX = point.x - prefab.GetComponent<GUITexture>().pixelInset.width/2;
         inset = prefab.GetComponent<GUITexture>().pixelInset;
-        inset.x = newX;
+        inset.x = point.x - inset.width/2;
         prefab.GetComponent<GUITexture>().pixelInset = inset;
 
         // The effect is drawn 60 reference pixels above the point, scaled to the screen.
-        var newY = point.y - prefab.GetComponent<GUITexture>().pixelInset.height/2 + 60*_screenScale;
         inset = prefab.GetComponent<GUITexture>().pixelInset;
-        inset.y = newY;
+        inset.y = point.y - inset.height/2 + 60*_screenScale;
         prefab.GetComponent<GUITexture>().pixelInset = inset;
 
         iTween.FadeFrom(prefab, iTween.Hash("alpha", 0f));
@@ -745,24 +706,20 @@ public class GUI_ScoreScript : MonoBehaviour {
                 GameObject prefab = (GameObject)Instantiate(numberPrefab[keta], Vector3.zero, numberPrefab[keta].transform.rotation);
                 Rect inset;
 
-                var tmpX = (52 + 12*(sttCnt - colCnt))*_screenScale;
                 inset = prefab.GetComponent<GUITexture>().pixelInset;
-                inset.x = tmpX;
+                inset.x = (52 + 12*(sttCnt - colCnt))*_screenScale;
                 prefab.GetComponent<GUITexture>().pixelInset = inset;
                 
-                var tmpY = 432*_screenScale;
                 inset = prefab.GetComponent<GUITexture>().pixelInset;
-                inset.y = tmpY;
+                inset.y = 432*_screenScale;
                 prefab.GetComponent<GUITexture>().pixelInset = inset;
 
-                var tmpWidth = prefab.GetComponent<GUITexture>().pixelInset.width * _screenScaleX;
                 inset = prefab.GetComponent<GUITexture>().pixelInset;
-                inset.width = tmpWidth;
+                inset.width = inset.width * _screenScaleX;
                 prefab.GetComponent<GUITexture>().pixelInset = inset;
 
-                var tmpHeight = prefab.GetComponent<GUITexture>().pixelInset.height * _screenScaleX;
                 inset = prefab.GetComponent<GUITexture>().pixelInset;
-                inset.height = tmpHeight;
+                inset.height = inset.height * _screenScaleX;
                 prefab.GetComponent<GUITexture>().pixelInset = inset;
         
                 _stageNoObjects.Push(prefab);
@@ -802,24 +759,20 @@ public class GUI_ScoreScript : MonoBehaviour {
 
                 // The score digits start at 58, after its label. In score attack they replace the
                 // stage digits.
-                var tmpX = (58 + 12*(sttCnt - colCnt))*_screenScale;
                 inset = prefab.GetComponent<GUITexture>().pixelInset;
-                inset.x = tmpX;
+                inset.x = (58 + 12*(sttCnt - colCnt))*_screenScale;
                 prefab.GetComponent<GUITexture>().pixelInset = inset;
                 
-                var tmpY = 432*_screenScale;
                 inset = prefab.GetComponent<GUITexture>().pixelInset;
-                inset.y = tmpY;
+                inset.y = 432*_screenScale;
                 prefab.GetComponent<GUITexture>().pixelInset = inset;
 
-                var tmpWidth = prefab.GetComponent<GUITexture>().pixelInset.width * _screenScaleX;
                 inset = prefab.GetComponent<GUITexture>().pixelInset;
-                inset.width = tmpWidth;
+                inset.width = inset.width * _screenScaleX;
                 prefab.GetComponent<GUITexture>().pixelInset = inset;
 
-                var tmpHeight = prefab.GetComponent<GUITexture>().pixelInset.height * _screenScaleX;
                 inset = prefab.GetComponent<GUITexture>().pixelInset;
-                inset.height = tmpHeight;
+                inset.height = inset.height * _screenScaleX;
                 prefab.GetComponent<GUITexture>().pixelInset = inset;
         
                 _scoreObjects.Push(prefab);
@@ -858,24 +811,20 @@ public class GUI_ScoreScript : MonoBehaviour {
 
                 // The ball count starts at 266. The timer uses the same slot, and the two are
                 // shown in different modes.
-                var tmpX = (266 + 12*(sttCnt - colCnt))*_screenScale;
                 inset = prefab.GetComponent<GUITexture>().pixelInset;
-                inset.x = tmpX;
+                inset.x = (266 + 12*(sttCnt - colCnt))*_screenScale;
                 prefab.GetComponent<GUITexture>().pixelInset = inset;
                 
-                var tmpY = 432*_screenScale;
                 inset = prefab.GetComponent<GUITexture>().pixelInset;
-                inset.y = tmpY;
+                inset.y = 432*_screenScale;
                 prefab.GetComponent<GUITexture>().pixelInset = inset;
 
-                var tmpWidth = prefab.GetComponent<GUITexture>().pixelInset.width * _screenScaleX;
                 inset = prefab.GetComponent<GUITexture>().pixelInset;
-                inset.width = tmpWidth;
+                inset.width = inset.width * _screenScaleX;
                 prefab.GetComponent<GUITexture>().pixelInset = inset;
 
-                var tmpHeight = prefab.GetComponent<GUITexture>().pixelInset.height * _screenScaleX;
                 inset = prefab.GetComponent<GUITexture>().pixelInset;
-                inset.height = tmpHeight;
+                inset.height = inset.height * _screenScaleX;
                 prefab.GetComponent<GUITexture>().pixelInset = inset;
         
                 _ballNoObjects.Push(prefab);
@@ -912,24 +861,20 @@ public class GUI_ScoreScript : MonoBehaviour {
             GameObject prefab = (GameObject)Instantiate(numberPrefab[keta], Vector3.zero, numberPrefab[keta].transform.rotation);
             Rect inset;
 
-            var tmpX = (266 + 12*(sttCnt - colCnt))*_screenScale;
             inset = prefab.GetComponent<GUITexture>().pixelInset;
-            inset.x = tmpX;
+            inset.x = (266 + 12*(sttCnt - colCnt))*_screenScale;
             prefab.GetComponent<GUITexture>().pixelInset = inset;
             
-            var tmpY = 432*_screenScale;
             inset = prefab.GetComponent<GUITexture>().pixelInset;
-            inset.y = tmpY;
+            inset.y = 432*_screenScale;
             prefab.GetComponent<GUITexture>().pixelInset = inset;
 
-            var tmpWidth = prefab.GetComponent<GUITexture>().pixelInset.width * _screenScaleX;
             inset = prefab.GetComponent<GUITexture>().pixelInset;
-            inset.width = tmpWidth;
+            inset.width = inset.width * _screenScaleX;
             prefab.GetComponent<GUITexture>().pixelInset = inset;
 
-            var tmpHeight = prefab.GetComponent<GUITexture>().pixelInset.height * _screenScaleX;
             inset = prefab.GetComponent<GUITexture>().pixelInset;
-            inset.height = tmpHeight;
+            inset.height = inset.height * _screenScaleX;
             prefab.GetComponent<GUITexture>().pixelInset = inset;
    
             _timerNoObjects.Push(prefab);
