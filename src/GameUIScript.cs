@@ -6,7 +6,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -378,7 +377,7 @@ public class GameUIScript : MonoBehaviour
 		}
 		if (_resultScore > highScore)
 		{
-			UnityEngine.PlayerPrefs.SetInt(RuntimeServices.op_Addition("score", stageNo), _resultScore);
+			UnityEngine.PlayerPrefs.SetInt("score" + stageNo, _resultScore);
 			UnityEngine.PlayerPrefs.Save();
 		}
 		yield return new UnityEngine.WaitForSeconds(0.1f * UnityEngine.Time.timeScale);
@@ -530,21 +529,21 @@ public class GameUIScript : MonoBehaviour
 		{
 			if (_isStageCleared)
 			{
-				postText = RuntimeServices.op_Addition(RuntimeServices.op_Addition("I have just cleared stage ", stageNo), ". \n");
+				postText = "I have just cleared stage " + stageNo + ". \n";
 			}
 			else
 			{
-				postText = RuntimeServices.op_Addition(RuntimeServices.op_Addition("I have just failed stage ", stageNo), ". \n");
+				postText = "I have just failed stage " + stageNo + ". \n";
 			}
 		}
 		else
 		{
-			postText = RuntimeServices.op_Addition(RuntimeServices.op_Addition("I just got a score of ", _resultScore), " in score attack. \n");
+			postText = "I just got a score of " + _resultScore + " in score attack. \n";
 		}
 
 		if (needSuffix)
 		{
-			postText = RuntimeServices.op_Addition(postText, "http://share.example/app #glasspong2\n");
+			postText += "http://share.example/app #glasspong2\n";
 		}
 		return postText;
 	}
@@ -771,7 +770,7 @@ public class GameUIScript : MonoBehaviour
 		stageNo = no;
 		if (!isScoreAttack)
 		{
-			_StageNoLabel.text = RuntimeServices.op_Addition("Stage", stageNo);
+			_StageNoLabel.text = "Stage" + stageNo;
 		}
 	}
 
@@ -780,7 +779,7 @@ public class GameUIScript : MonoBehaviour
 		ballNo = no;
 		if (!isScoreAttack)
 		{
-			_BallNoLabel.text = RuntimeServices.op_Addition(string.Empty, ballNo);
+			_BallNoLabel.text = ballNo.ToString();
 			if (no <= 0 && !_isGameFinished && !_isSniperBallMode)
 			{
 				_BallNoLabel.color = new UnityEngine.Color(1f, 0.5f, 0.5f, 1f);
@@ -793,13 +792,13 @@ public class GameUIScript : MonoBehaviour
 		score = no;
 		if (isScoreAttack)
 		{
-			_ScoreLabel.text = RuntimeServices.op_Addition("Score   ", score);
+			_ScoreLabel.text = "Score   " + score;
 		}
 	}
 
 	public virtual void SetHiScoreLabel(int score)
 	{
-		_HiScoreLabel.text = RuntimeServices.op_Addition("HiScore   ", score);
+		_HiScoreLabel.text = "HiScore   " + score;
 	}
 
 	public virtual void SetTimerLabel(int no)
@@ -807,7 +806,7 @@ public class GameUIScript : MonoBehaviour
 		_timerNo = no;
 		if (isScoreAttack)
 		{
-			_TimerLabel.text = RuntimeServices.op_Addition("Time ", _timerNo);
+			_TimerLabel.text = "Time " + _timerNo;
 		}
 	}
 
@@ -906,7 +905,7 @@ public class GameUIScript : MonoBehaviour
 
 	public virtual void ProductPurchaseSuccessful(string productId)
 	{
-		UnityEngine.Debug.Log(RuntimeServices.op_Addition("ProductPurchaseSuccessful:", productId));
+		UnityEngine.Debug.Log("ProductPurchaseSuccessful:" + productId);
 		if (productId == "disable_ad")
 		{
 			UnityEngine.GameObject.Find("AdScript").SendMessage("HideAd");
@@ -921,7 +920,7 @@ public class GameUIScript : MonoBehaviour
 
 	public virtual IEnumerator ProductPurchaseFailed(string error)
 	{
-		UnityEngine.Debug.Log(RuntimeServices.op_Addition("ProductPurchaseFailed:", error));
+		UnityEngine.Debug.Log("ProductPurchaseFailed:" + error);
 		yield return new UnityEngine.WaitForSeconds(0.2f * UnityEngine.Time.timeScale);
 	}
 
@@ -937,7 +936,7 @@ public class GameUIScript : MonoBehaviour
 
 	public virtual IEnumerator RestoreTransactionsFailed(string error)
 	{
-		UnityEngine.Debug.Log(RuntimeServices.op_Addition("RestoreTransactionsFailed:", error));
+		UnityEngine.Debug.Log("RestoreTransactionsFailed:" + error);
 		yield return new UnityEngine.WaitForSeconds(0.2f * UnityEngine.Time.timeScale);
 	}
 

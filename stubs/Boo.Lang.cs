@@ -12,9 +12,6 @@ namespace Boo.Lang.Runtime
 {
     public static class RuntimeServices
     {
-        /// <summary>Joins a string and a value, as the + of the script language does.</summary>
-        public static string op_Addition(string left, object right) { return left + right; }
-
         public static object Coerce(object value, Type toType)
         {
             if (value == null || toType.IsInstanceOfType(value)) return value;
